@@ -1,0 +1,38 @@
+using CommandHandling;
+using TelleTo;
+using TelleTo.ProtocolLayer;
+using Support;
+using System;
+
+namespace ProtocolHandlers
+{
+    internal partial class ProtocolCommandHandler : ICommandHandler
+    {
+        /// <summary>
+        /// Reports InitTypeSystemInfo, the same type as InitTypeSystemInfo.CMDType, so a registry
+        /// keyed by type sees both.
+        /// </summary>
+        public PLCTestCMDType CMDType
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return PLCTestCMDType.InitTypeSystemInfo;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string HandleCMD(string jsonStr, IPLCTestServer server)
+        {
+            try
+            {
+                Log.WriteLine(string.Format("收到初始化类型系统信息命令：{0}", jsonStr));
+                return BuildResponse(CMDType, server.LoadTypeSystemInfo(jsonStr));
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,114 @@
+using Newtonsoft.Json;
+using System;
+
+namespace TelleTo.ProtocolLayer
+{
+    /// <summary>
+    /// Shape of an outgoing reply; Result is the code returned to the sender together with
+    /// RequestId.
+    /// </summary>
+    public class DLSeverSendCMD
+    {
+        private long requestId = 0L;
+
+        private int id = 0;
+
+        private string cmd = "";
+
+        /// <summary>
+        /// A fresh reply carries result code 0 until Result is set.
+        /// </summary>
+        private ImplementResult result = 0;
+
+        public long RequestId
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return requestId;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                requestId = value;
+            }
+        }
+
+        public int ID
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return id;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                id = value;
+            }
+        }
+
+        public string CMD
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return cmd;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                cmd = value;
+            }
+        }
+
+        public ImplementResult Result
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return result;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                result = value;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string ConvertToJson()
+        {
+            try
+            {
+                // Returns null when serialization throws, so a failed reply yields no JSON text.
+                return JsonConvert.SerializeObject(this);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ConvertToCMD(string json)
+        {
+            DLSeverSendCMD dLSeverSendCMD = default(DLSeverSendCMD);
+            try
+            {
+                dLSeverSendCMD = JsonConvert.DeserializeObject<DLSeverSendCMD>(json);
+            }
+            catch (Exception)
+            {
+            }
+            if (dLSeverSendCMD == null)
+            {
+                return;
+            }
+            this.RequestId = dLSeverSendCMD.RequestId;
+            this.ID = dLSeverSendCMD.ID;
+            this.CMD = dLSeverSendCMD.CMD;
+            this.Result = dLSeverSendCMD.Result;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using CommandHandling;
+using TelleTo;
+using Newtonsoft.Json;
+using Support;
+using System;
+
+namespace TelleTo.ProtocolLayer
+{
+    /// <summary>
+    /// Request body for InitTypeSystemInfo; field names are the JSON keys.
+    /// </summary>
+    public class InitTypeSystemInfoCMD
+    {
+        public int ID;
+
+        public string TypeInfoStr;
+    }
+
+    public partial class InitTypeSystemInfo : ICommandHandler
+    {
+        public PLCTestCMDType CMDType
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return PLCTestCMDType.InitTypeSystemInfo;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public string HandleCMD(string jsonStr, IPLCTestServer server)
+        {
+            try
+            {
+                Log.WriteLine("开始解析初始化类型系统信息命令：" + jsonStr);
+                InitTypeSystemInfoCMD initTypeSystemInfoCMD = JsonConvert.DeserializeObject<InitTypeSystemInfoCMD>(jsonStr);
+                Log.WriteLine("开始初始化类型系统信息命令！");
+                return BuildResponse(CMDType, server.InitTypeSystem(initTypeSystemInfoCMD.TypeInfoStr));
+            }
+            catch (Exception e)
+            {
+                Log.WriteLine("InitTypeSystemInfoCMD: " + e);
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System.Net;
+using System.Text;
+using TelleTo.CommunicationLayer;
+using Newtonsoft.Json;
+
+namespace TelleTo.ProtocolLayer.PLCTest
+{
+    internal class PLCTestProtocol
+    {
+        private UdpSocket _socket;
+        private bool _isBusy;
+        private PLCTestCMDHandler _plctestcmd;
+
+        private object _lockObj = new object();
+
+        public PLCTestProtocol(string ip, int port, IPLCTestServer server)
+        {
+            _plctestcmd = new PLCTestCMDHandler(server);
+            _socket = new UdpSocket();
+            _socket.Init(ip, port);
+            RevSignal.TransDataHandle += HandleCMD;
+        }
+
+        public void Close()
+        {
+            if (_socket != null)
+            {
+                _socket.Close();
+            }
+        }
+
+        private void HandleCMD(RevEvent e)
+        {
+            if (_isBusy)
+            {
+                var ret = new PLCTestCommResult()
+                              {Result = false, ErrMsg = ResultCodeEnum.IsBusy.ToString()};
+                var data = JsonConvert.SerializeObject(ret);
+                GenerateData(data, e.SenderEndPoint);
+                return;
+            }
+            lock (_lockObj)
+            {
+                _isBusy = true;
+                var ret = _plctestcmd.ParseData(System.Text.Encoding.UTF8.GetString(e.Data));
+                GenerateData(ret, e.SenderEndPoint);
+                _isBusy = false;
+            }
+        }
+
+        private void GenerateData(string jsonStr, EndPoint endPoint)
+        {
+            var buffer = Encoding.UTF8.GetBytes(jsonStr);
+            _socket.SendData(buffer, endPoint);
+        }
+    }
+}

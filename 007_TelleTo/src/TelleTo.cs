@@ -1,0 +1,141 @@
+using App.Events;
+using ClientConnections;
+using TelleTo.ProtocolLayer;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+namespace TelleTo
+{
+    public partial class TelleTo
+    {
+        private Dictionary<CMDType, ReceiveHandler> receiveHandlers;
+
+        private Dictionary<CMDType, SendHandler> sendHandlers;
+
+        private ServerConnection connection;
+
+        private object syncRoot;
+
+        public static bool ClearSave = false;
+
+        private static bool isClosed = false;
+
+        private static TelleTo instance;
+
+        private readonly Thread workerThread;
+
+        private CommandEventArgs pendingCommands;
+
+        private long lastRequestId;
+
+        private Semaphore startSignal;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static TelleTo GetInstance()
+        {
+            try
+            {
+                // First call builds the instance, which also starts the worker thread in the
+                // constructor.
+                if (TelleTo.instance == null)
+                {
+                    TelleTo.instance = new TelleTo();
+                    TelleTo.isClosed = false;
+                    return TelleTo.instance;
+                }
+                // After the closed flag is set, callers get null rather than the old instance.
+                if (TelleTo.isClosed)
+                {
+                    return null;
+                }
+                return TelleTo.instance;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private TelleTo()
+        {
+            this.syncRoot = new object();
+            this.pendingCommands = default(CommandEventArgs);
+            try
+            {
+                workerThread = new Thread(ProcessLoop);
+                // A background thread does not keep the process alive when the forms close.
+                workerThread.IsBackground = true;
+                workerThread.Start();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void ProcessCommand(CommandEventArgs e)
+        {
+            try
+            {
+                if (IsCommandValid(e))
+                {
+                    HandleCommand(e);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void Init(IDownloadSever sever, string ip, int port)
+        {
+            try
+            {
+                // Starts with one free slot and a maximum of one.
+                startSignal = new Semaphore(1, 1);
+                connection = new ServerConnection(ip, port);
+                sendHandlers = CreateSendHandlers();
+                receiveHandlers = CreateReceiveHandlers();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CloseSever()
+        {
+            if (connection != null)
+            {
+                connection.Run();
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CompleteInit(string ip, int port)
+        {
+            try
+            {
+                connection.Connect(ip, port);
+                // Release past the maximum count of one throws SemaphoreFullException, which the
+                // catch hides.
+                startSignal.Release();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private string GetToolPath(string fileName)
+        {
+            string environmentVariable = Environment.GetEnvironmentVariable("PATH");
+            string text = environmentVariable.Split(';').ToList<string>().FirstOrDefault((string m) => m.Contains("XLight"));
+            return string.Format("{0}\\{1}", text, fileName);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using EthercatSlave;
+using ObjectListView;
+using ObjectListView.Rendering;
+using System.Windows.Forms;
+using Support;
+namespace EthercatSlave
+{
+    /// <summary>
+    /// 数据方向
+    /// </summary>
+    public enum DirectionComm
+    {
+        /// <summary>
+        /// 主站数据
+        /// </summary>
+        MasterToSlave,
+        /// <summary>
+        /// 从站数据
+        /// </summary>
+        SlaveToMaster
+    }
+}

@@ -1,0 +1,18 @@
+namespace NativeHandles
+{
+    /// <summary>
+    /// Two 16-bit words kept low word first.
+    /// </summary>
+    internal unsafe struct WordPair
+    {
+        internal ushort LowWord;
+        internal ushort HighWord;
+        /// <summary>
+        /// Returns a byte view of the pair; currently always null.
+        /// </summary>
+        internal static byte* GetBytePointer(WordPair* pair)
+        {
+            return null;
+        }
+    }
+}

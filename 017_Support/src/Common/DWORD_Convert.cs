@@ -1,5 +1,6 @@
 using System;
 using Support.POUInfoNS;
+using ParamNodeType = Support.POUInfoNS.ParamNodeTypeEnum;
 
 namespace Support.Common
 {
@@ -47,7 +48,7 @@ namespace Support.Common
         {
             data = new byte[4];
             UInt32 result;
-            if (fromBase == ShowValStyleEnum.Dec)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!UInt32.TryParse(value, out result))
                 {

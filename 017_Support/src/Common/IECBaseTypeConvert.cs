@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Support.POUInfoNS;
+using DataNodeType = Support.POUInfoNS.ParamNodeTypeEnum;
 using System.Windows.Forms;
 
 namespace Support.Common
@@ -285,7 +286,7 @@ namespace Support.Common
             data = new byte[1];
             sbyte val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!sbyte.TryParse(value, out val))
                     return false;
@@ -371,7 +372,7 @@ namespace Support.Common
             data = new byte[1];
             byte val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!byte.TryParse(value, out val))
                     return false;
@@ -453,7 +454,7 @@ namespace Support.Common
             data = new byte[2];
             short val = 0;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!short.TryParse(value, out val))
                     return false;
@@ -549,7 +550,7 @@ namespace Support.Common
             data = new byte[2];
             ushort val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!ushort.TryParse(value, out val))
                     return false;
@@ -626,7 +627,7 @@ namespace Support.Common
             data = new byte[4];
             int val = 0;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!int.TryParse(value, out val))
                     return false;
@@ -719,7 +720,7 @@ namespace Support.Common
             data = new byte[4];
             uint val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!uint.TryParse(value, out val))
                     return false;
@@ -795,7 +796,7 @@ namespace Support.Common
             data = new byte[8];
             long val = 0;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!long.TryParse(value, out val))
                     return false;
@@ -875,7 +876,7 @@ namespace Support.Common
             data = new byte[8];
             ulong val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!ulong.TryParse(value, out val))
                     return false;
@@ -942,7 +943,7 @@ namespace Support.Common
 
             // For REAL, Int and Float input both go through float.TryParse. Only the Bin and Hex
             // styles go through the host parser.
-            if (fromBase == ShowValStyleEnum.Int || fromBase == ShowValStyleEnum.Float)
+            if (fromBase == ShowValStyleEnum.Decimal || fromBase == ShowValStyleEnum.Float)
             {
                 if (!float.TryParse(value, out val))
                     return false;
@@ -1017,7 +1018,7 @@ namespace Support.Common
             data = new byte[8];
             double val;
 
-            if (fromBase == ShowValStyleEnum.Int || fromBase == ShowValStyleEnum.Float)
+            if (fromBase == ShowValStyleEnum.Decimal || fromBase == ShowValStyleEnum.Float)
             {
                 if (!double.TryParse(value, out val))
                     return false;
@@ -1089,7 +1090,7 @@ namespace Support.Common
             data = new byte[1];
             byte val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!byte.TryParse(value, out val))
                     return false;
@@ -1162,7 +1163,7 @@ namespace Support.Common
             data = new byte[2];
             ushort val;
 
-            if (fromBase == ShowValStyleEnum.Int)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!ushort.TryParse(value, out val))
                     return false;

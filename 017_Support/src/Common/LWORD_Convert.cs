@@ -1,5 +1,6 @@
 using System;
 using Support.POUInfoNS;
+using ParamNodeType = Support.POUInfoNS.ParamNodeTypeEnum;
 
 namespace Support.Common
 {
@@ -43,7 +44,7 @@ namespace Support.Common
         {
             data = new byte[8];
             UInt64 result;
-            if (fromBase == ShowValStyleEnum.Dec)
+            if (fromBase == ShowValStyleEnum.Decimal)
             {
                 if (!UInt64.TryParse(value, out result))
                 {

@@ -4,7 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 namespace Support.Common
 {
-    internal class Utility
+    internal static class Utility
     {
         /// <summary>
         /// Copies through binary serialization, so every type in the object graph must be
@@ -64,6 +64,24 @@ namespace Support.Common
         };
 
         /// <summary>
+        /// Shows the bits of a REAL with the given number of decimals (0 is the shortest exact form).
+        /// </summary>
+        public static string ShowFormatFloatByInt(int bits, int digits)
+        {
+            float value = BitConverter.ToSingle(BitConverter.GetBytes(bits), 0);
+            return value.ToString(_showFloatFormat[Math.Max(0, Math.Min(digits, _showFloatFormat.Length - 1))]);
+        }
+
+        /// <summary>
+        /// Shows the bits of an LREAL with the given number of decimals (0 is the shortest exact form).
+        /// </summary>
+        public static string ShowFormatDoubleByInt(long bits, int digits)
+        {
+            double value = BitConverter.Int64BitsToDouble(bits);
+            return value.ToString(_showDoubleFormat[Math.Max(0, Math.Min(digits, _showDoubleFormat.Length - 1))]);
+        }
+
+        /// <summary>
         /// Inserts "_" every four characters counted from the right; a length that is a multiple of
         /// 4 gets no leading underscore.
         /// </summary>
@@ -99,7 +117,7 @@ namespace Support.Common
         /// <summary>
         /// True for null, empty, or text made only of whitespace characters.
         /// </summary>
-        public static bool IsNullOrWhiteSpace(string input)
+        public static bool IsNullOrWhiteSpace(this string input)
         {
             if (string.IsNullOrEmpty(input))
             {

@@ -66,7 +66,7 @@ namespace Support.InstInfoNS
 			// restored.
 			for (int i = 0; i < Object.OperandType.Length; i++)
 			{
-				if (Object.OperandType[i] != OperandTypeEnum.NONE)
+				if (Object.OperandType[i] != OperandTypeEnum.不支持)
 				{
 					if (tempRet[2] == "")
 					{

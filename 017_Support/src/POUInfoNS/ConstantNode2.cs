@@ -12,5 +12,23 @@ namespace Support.POUInfoNS
         /// The constant is kept as text.
         /// </summary>
         public string Value;
+
+        public ConstantNode2()
+        {
+        }
+
+        /// <summary>
+        /// Copies a node and keeps its value as text.
+        /// </summary>
+        public ConstantNode2(ConstantNode node)
+        {
+            Type = node.Type;
+            DetailType = node.DetailType;
+            ErrCode = node.ErrCode;
+            ParamName = node.ParamName;
+            ParamType = node.ParamType;
+            Next = node.Next;
+            Value = node.Value.ToString();
+        }
     }
 }

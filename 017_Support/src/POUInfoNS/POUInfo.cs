@@ -203,7 +203,7 @@ namespace Support.POUInfoNS
             // Locks only while unlocked, and only when encryption is newly switched on or the
             // password changes on an already encrypted POU. This method never sets LockState back
             // to UnLocked.
-            if (LockState == LockStateEnum.UnLocked)
+            if (LockState == LockStateEnum.Unlocked)
             {
                 if (!EncryptInfo.IsEncrypt && enInfo.IsEncrypt == true)
                 {
@@ -1076,17 +1076,17 @@ namespace Support.POUInfoNS
             {
                 // VarProperty is a bit set, so the CONSTANT and RETAIN setters change only their
                 // own bit and leave the rest, for example the values from XP2, untouched.
-                return ((VarProperty & (uint)VarModifierEnum.CONSTANT) == (uint)VarModifierEnum.CONSTANT);
+                return ((VarProperty & (uint)VarProperties.Constant) == (uint)VarProperties.Constant);
             }
             set
             {
                 if (value)
                 {
-                    VarProperty |= (uint)VarModifierEnum.CONSTANT;
+                    VarProperty |= (uint)VarProperties.Constant;
                 }
                 else
                 {
-                    VarProperty &= ~(uint)VarModifierEnum.CONSTANT;
+                    VarProperty &= ~(uint)VarProperties.Constant;
                 }
             }
         }
@@ -1095,17 +1095,17 @@ namespace Support.POUInfoNS
         {
             get
             {
-                return ((VarProperty & (uint)VarModifierEnum.RETAIN) == (uint)VarModifierEnum.RETAIN);
+                return ((VarProperty & (uint)VarProperties.Keep) == (uint)VarProperties.Keep);
             }
             set
             {
                 if (value)
                 {
-                    VarProperty |= (uint)VarModifierEnum.RETAIN;
+                    VarProperty |= (uint)VarProperties.Keep;
                 }
                 else
                 {
-                    VarProperty &= ~(uint)VarModifierEnum.RETAIN;
+                    VarProperty &= ~(uint)VarProperties.Keep;
                 }
             }
         }

@@ -261,7 +261,8 @@ namespace Support.POUInfoNS
     public enum ParamNodeTypeEnum
     {
         Variable,
-        Constant
+        Constant,
+        Bool
     }
 
     /// <summary>

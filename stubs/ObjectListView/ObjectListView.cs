@@ -1,0 +1,9 @@
+// Stand-in for the ObjectListView list-control library (outside code): the namespaces that
+// 010's DirectionComm.cs imports. Nothing from them is used.
+namespace ObjectListView
+{
+}
+
+namespace ObjectListView.Rendering
+{
+}

@@ -23,7 +23,7 @@ namespace Support.Common
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
             // Fewer than 4 bytes cannot hold a DWORD, so "???" is shown in place of a value.
-            if (data.Length < 4)
+            if (data.Length - startIndex < 4)
             {
                 return "???";
             }

@@ -267,7 +267,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 1)
+            if (data.Length - startIndex < 1)
                 return "???";
 
             // Reinterprets the stored byte as two's complement, e.g. 0xFF gives -1 and 0x80 gives
@@ -353,7 +353,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 1)
+            if (data.Length - startIndex < 1)
                 return "???";
 
             // Copies the byte unchanged.
@@ -425,7 +425,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 2)
+            if (data.Length - startIndex < 2)
                 return "???";
 
             short value = BitConverter.ToInt16(data, startIndex);
@@ -532,7 +532,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 2)
+            if (data.Length - startIndex < 2)
                 return "???";
 
             ushort value = BitConverter.ToUInt16(data, startIndex);
@@ -601,7 +601,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 4)
+            if (data.Length - startIndex < 4)
                 return "???";
             int value = BitConverter.ToInt32(data, startIndex);
 
@@ -702,7 +702,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 4)
+            if (data.Length - startIndex < 4)
                 return "???";
 
             uint value = BitConverter.ToUInt32(data, startIndex);
@@ -773,7 +773,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 8)
+            if (data.Length - startIndex < 8)
                 return "???";
 
             long value = BitConverter.ToInt64(data, startIndex);
@@ -858,7 +858,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 8)
+            if (data.Length - startIndex < 8)
                 return "???";
 
             ulong value = BitConverter.ToUInt64(data, startIndex);
@@ -926,7 +926,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 4)
+            if (data.Length - startIndex < 4)
                 return "???";
 
             int value = BitConverter.ToInt32(data, startIndex);
@@ -1003,7 +1003,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 8)
+            if (data.Length - startIndex < 8)
                 return "???";
 
             long value = BitConverter.ToInt64(data, startIndex);
@@ -1071,7 +1071,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 1)
+            if (data.Length - startIndex < 1)
                 return "???";
 
             // Copies the byte unchanged.
@@ -1145,7 +1145,7 @@ namespace Support.Common
 
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
-            if (data.Length < 2)
+            if (data.Length - startIndex < 2)
                 return "???";
 
             ushort value = BitConverter.ToUInt16(data, startIndex);

@@ -19,7 +19,7 @@ namespace Support.Common
         public string ToStringVal(byte[] data, int startIndex, ShowValStyleEnum fromBase)
         {
             // Fewer than 8 bytes cannot hold an LWORD, so "???" is shown.
-            if (data.Length < 8)
+            if (data.Length - startIndex < 8)
             {
                 return "???";
             }

@@ -184,9 +184,8 @@ namespace Support.POUInfoNS
             dataMapInfo.StartMapInfo = new DataMapInfo();
             dataMapInfo.EndMapInfo = new DataMapInfo();
             input = input.Trim();
-            // Uppercase letters only. An optional range end ",TYPE NUM]" is matched but not
-            // captured, so EndMapInfo keeps its default.
-            Regex regx = new Regex(@"^\s*\[?(?<RegType>[A-Z]+)(?<RegNumber>\d+)(?<RegLowHigh>L|H)?\s*(,[A-Z]+\d+(L|H)?\])?\s*$");
+            // Uppercase letters only. An optional range end ",TYPE NUM]" fills EndMapInfo.
+            Regex regx = new Regex(@"^\s*\[?(?<RegType>[A-Z]+)(?<RegNumber>\d+)(?<RegLowHigh>L|H)?\s*(,(?<EndType>[A-Z]+)(?<EndNumber>\d+)(?<EndLowHigh>L|H)?\])?\s*$");
             Match m = regx.Match(input);
             if (m.Success)
             {
@@ -225,6 +224,16 @@ namespace Support.POUInfoNS
                 if (!string.IsNullOrEmpty(lowHigh))
                 {
                     dataMapInfo.StartMapInfo.LowHigh = lowHigh;
+                }
+                if (m.Groups["EndType"].Success)
+                {
+                    Parse(m.Groups["EndType"].Value + m.Groups["EndNumber"].Value + m.Groups["EndLowHigh"].Value, out DataMapCacheStruct end);
+                    if (!end.IsTrue)
+                    {
+                        dataMapInfo.IsTrue = false;
+                        return;
+                    }
+                    dataMapInfo.EndMapInfo = end.StartMapInfo;
                 }
                 dataMapInfo.IsTrue = true;
             }

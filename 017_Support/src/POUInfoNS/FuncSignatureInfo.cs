@@ -209,6 +209,10 @@ namespace Support.POUInfoNS
         public override object ReadJson(JsonReader reader, Type objectType,
             object existingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
             // 将输入加载到一个 jObject 中
             JObject jObject = JObject.Load(reader);
             // 创建T类型的对象

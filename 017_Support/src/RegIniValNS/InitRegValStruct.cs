@@ -80,8 +80,8 @@ namespace Support.RegIniValNS
             //temp
             short[] temp = new short[Len];
 
-            byte tempLen = 0;
-            byte tempValArrLen = 0;
+            int tempLen = 0;
+            int tempValArrLen = 0;
             int beginIndex = 0;
             // oldEnd is inclusive, matching End; for oldBegin 100 and oldLen 10 it is 109.
             int oldEnd = oldBegin + oldLen - 1;

@@ -84,5 +84,10 @@ namespace TelleTo
         bool UserType_Chk(TypeInfo userType, out int errType, out int errFiled, out string errDes);
         bool GlbVar_Chk(VarBaseInfo varBaseInfo, out int errType, out int errFiled, out string errDes);
         string LoadPOULibraries(string[] libFileArray);
+        /// <summary>
+        /// Looks up a global variable of the table given by UpdateGlobalVarTable: its register,
+        /// its type name and, when false, the error text.
+        /// </summary>
+        bool GetGlobalVarInfo(string varName, out RegInfoStruct regInfo, out string typeString, out string result);
     }
 }

@@ -1,5 +1,5 @@
-using Protocol.Sessions;
 using System;
+using TelleTo.ProtocolLayer.PLCTest;
 
 namespace TelleTo
 {
@@ -9,7 +9,7 @@ namespace TelleTo
 
         private static PLCTestServer instance = null;
 
-        private PlcTestSession session;
+        private PLCTestProtocol session;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static PLCTestServer GetInstance()
@@ -47,8 +47,7 @@ namespace TelleTo
         {
             try
             {
-                session = new PlcTestSession(ip, port);
-                session.SetReceiveHandler(new PlcTestDataHandler(sever));
+                session = new PLCTestProtocol(ip, port, sever);
             }
             catch (Exception)
             {

@@ -1,3 +1,5 @@
+using TelleTo.ProtocolLayer;
+
 namespace AxisConfigController.BaseDataTypes
 {
     public interface IBaseDataType

@@ -16,9 +16,9 @@ namespace TelleTo.ProtocolLayer
         private string cmd = "";
 
         /// <summary>
-        /// A fresh reply carries result code 0 until Result is set.
+        /// A fresh reply carries an empty result until Result is set.
         /// </summary>
-        private ImplementResult result = 0;
+        private ImplementResult result = default(ImplementResult);
 
         public long RequestId
         {

@@ -17,4 +17,12 @@ namespace TelleTo.ProtocolLayer
         public int ID;
         public string InstStr;
     }
+
+    /// <summary>
+    /// 语法检查结果
+    /// </summary>
+    public struct PLCTestGramChk
+    {
+        public int ErrCode;
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Support.POUInfoNS;
+using BaseDataTypesErrEnum = DataErrors.DataErrorKind;
 
 // ReSharper disable BitCastIsEndiannessDependent
 // ReSharper disable CheckNamespace

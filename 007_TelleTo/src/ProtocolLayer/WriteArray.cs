@@ -22,17 +22,25 @@ namespace TelleTo.ProtocolLayer
                 return JsonConvert.SerializeObject(PLCTestCMDHandler.GetResultString(errMsg));
             }
             var stream = new MemoryStream();
-            foreach (var v in writeCMD.Value)
+            bool isByte = dataType.DataType == BaseDataTypeEnum.BOOL || dataType.DataType == BaseDataTypeEnum.INT8 || dataType.DataType == BaseDataTypeEnum.UINT8;
+            byte[] current = null;
+            if (isByte)
+            {
+                // 8位数据只改每个寄存器的低字节，高字节保持当前值
+                errMsg = server.ReadArray(writeCMD.RegAddr, writeCMD.Value.Length, out current);
+            }
+            for (int i = 0; i < writeCMD.Value.Length; i++)
             {
                 byte[] data;
-                if (!PLCTestCMDHandler.DataTypeHandler.ToByteArrayVal(writeCMD.DataType, v, out data, out errMsg))
+                if (!PLCTestCMDHandler.DataTypeHandler.ToByteArrayVal(writeCMD.DataType, writeCMD.Value[i], out data, out errMsg))
                 {
                     return JsonConvert.SerializeObject(PLCTestCMDHandler.GetResultString(errMsg));
                 }
-                if (dataType.DataType == BaseDataTypeEnum.BOOL || dataType.DataType == BaseDataTypeEnum.INT8 || dataType.DataType == BaseDataTypeEnum.UINT8)
+                if (isByte)
                 {
-                    byte[] predata;
-                    errMsg = server.ReadArray(writeCMD.RegAddr, 1, out predata);
+                    int width = current.Length / writeCMD.Value.Length;
+                    byte[] predata = new byte[width];
+                    System.Array.Copy(current, i * width, predata, 0, width);
                     predata[0] = data[0];
                     data = predata;
                 }

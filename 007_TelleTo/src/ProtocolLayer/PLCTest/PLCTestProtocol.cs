@@ -27,6 +27,7 @@ namespace TelleTo.ProtocolLayer.PLCTest
             {
                 _socket.Close();
             }
+            RevSignal.TransDataHandle -= HandleCMD;
         }
 
         private void HandleCMD(RevEvent e)
@@ -42,9 +43,18 @@ namespace TelleTo.ProtocolLayer.PLCTest
             lock (_lockObj)
             {
                 _isBusy = true;
-                var ret = _plctestcmd.ParseData(System.Text.Encoding.UTF8.GetString(e.Data));
+                string ret;
+                try
+                {
+                    ret = _plctestcmd.ParseData(System.Text.Encoding.UTF8.GetString(e.Data))
+                          ?? JsonConvert.SerializeObject(new PLCTestCommResult() { Result = false, ErrMsg = ResultCodeEnum.Error.ToString() });
+                }
+                finally
+                {
+                    // Free before replying: the sender may send its next command at once.
+                    _isBusy = false;
+                }
                 GenerateData(ret, e.SenderEndPoint);
-                _isBusy = false;
             }
         }
 

@@ -1,6 +1,8 @@
 using UtilityModule.FileProtocol;
 using DataSystem.Common.StreamFile;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using DataSystem.Common.NetRW;
 
 namespace FileWriters
@@ -16,44 +18,89 @@ namespace FileWriters
         private List<VersionPair> indexItems;
         private List<byte[]> dataBlocks;
         private FlagsAndCounters flags;
+        private readonly string fileFlag;
+        private readonly ushort indexVer;
+        private List<ObjectIndexRecord> indexRecords;
         /// <summary>
-        /// The flag argument is ignored and the lists stay null.
+        /// Writes the format that the flag names ("GEN_ParamV2\0", "Pmac5AxisV2\0", "GEN_ParamV5\0").
         /// </summary>
-        internal BlockFileWriter(string fileFlag)
+        internal BlockFileWriter(string fileFlag, ushort indexVer = 0)
         {
+            this.fileFlag = fileFlag;
+            this.indexVer = indexVer;
+            indexItems = new List<VersionPair>();
+            dataBlocks = new List<byte[]>();
         }
 
-        protected override byte FileVer { get { return 0; } }
-        protected override byte IndexVer { get { return 0; } }
         /// <summary>
-        /// Currently adds nothing and returns null.
+        /// The digit at the end of the flag: 2 or 5.
+        /// </summary>
+        protected override byte FileVer { get { return (byte)(fileFlag[10] - '0'); } }
+        protected override byte IndexVer { get { return (byte)indexVer; } }
+        /// <summary>
+        /// Adds a block under its type and version; the pointer's offset is within the data zone.
         /// </summary>
         protected override DataSystem.Common.StreamFile.IndexPointer AddBlock(ushort paramType, byte[] buf,
             ushort paramVer = 0)
         {
-            return null; 
-        }
-
-        protected override byte[] CreateFileZone()
-        {
-            return null;
+            int offset = 0;
+            dataBlocks.ForEach(b => offset += b.Length);
+            indexItems.Add(new VersionPair { Major = paramType, Minor = paramVer });
+            dataBlocks.Add(buf);
+            return new DataSystem.Common.StreamFile.IndexPointer { ParamType = paramType, ParamVer = paramVer, Offset = offset, Length = buf.Length };
         }
 
         /// <summary>
-        /// Builds index entries before the index zone is created; it is empty as written.
+        /// Flag, then the header: file version, index version, total length, index count and data
+        /// length, padded to the flag's header length.
+        /// </summary>
+        protected override byte[] CreateFileZone()
+        {
+            BuildIndex();
+            int headerLength = FileProtocolReader.HeaderLength(fileFlag);
+            int indexLength = indexRecords.Count * System.Runtime.InteropServices.Marshal.SizeOf(typeof(ObjectIndexRecord));
+            uint dataLength = 0;
+            dataBlocks.ForEach(b => dataLength += (uint)b.Length);
+            flags = new FlagsAndCounters
+            {
+                FirstByte = FileVer,
+                ThirdByte = (byte)indexVer,
+                FourthByte = (byte)(indexVer >> 8),
+                FirstCounter = (uint)(FileProtocolReader.FlagLength + headerLength + indexLength) + dataLength,
+                SecondCounter = (uint)indexRecords.Count,
+                ThirdCounter = dataLength
+            };
+            byte[] zone = new byte[FileProtocolReader.FlagLength + headerLength];
+            Encoding.ASCII.GetBytes(fileFlag).CopyTo(zone, 0);
+            ToBytes(flags).CopyTo(zone, FileProtocolReader.FlagLength);
+            return zone;
+        }
+
+        /// <summary>
+        /// Builds index entries (type, version, block length) before the index zone is created.
         /// </summary>
         void BuildIndex()
         {
+            indexRecords = new List<ObjectIndexRecord>();
+            for (int i = 0; i < indexItems.Count; i++)
+            {
+                indexRecords.Add(new ObjectIndexRecord { Index = indexItems[i].Major, SubIndex = indexItems[i].Minor, DataLength = (uint)dataBlocks[i].Length });
+            }
         }
 
         protected override byte[] CreateIndexZone()
         {
-            return null;
+            BuildIndex();
+            var stream = new MemoryStream();
+            indexRecords.ForEach(r => stream.Write(ToBytes(r), 0, 8));
+            return stream.ToArray();
         }
 
         protected override byte[] CreateDataZone()
         {
-            return null;
+            var stream = new MemoryStream();
+            dataBlocks.ForEach(b => stream.Write(b, 0, b.Length));
+            return stream.ToArray();
         }
     }
 }

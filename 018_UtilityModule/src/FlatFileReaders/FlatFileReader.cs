@@ -15,64 +15,67 @@ namespace FlatFileReaders
         /// </summary>
         string fileFlag = "GEN_ParamV2\0";
         /// <summary>
-        /// The buffer and flag arguments are not stored, so the flag field stays at its default.
+        /// Keeps the buffer and the flag it is read with; Parse checks and indexes it.
         /// </summary>
         internal FlatFileReader(byte[] buf, string fileFlag)
         {
+            buffer = buf;
+            flag = this.fileFlag = fileFlag;
         }
 
-        protected override byte FileVer { get{return 0;} }
-        protected override byte IndexVer { get { return 0; } }
+        protected override byte FileVer { get { return 2; } }
+        protected override byte IndexVer { get { return (byte)indexVersion; } }
 
         /// <summary>
-        /// Parses the three zones; currently reports success without reading anything.
+        /// Checks and indexes the file, index and data zones; false on a wrong flag or version or a short
+        /// or broken buffer.
         /// </summary>
         public override bool Parse()
         {
-            return true;
+            return buffer != null && ParseFileZone() && ParseIndexZone() && ParseIndexItems() && ParseDataZone();
         }
 
         bool ParseFileZone()
         {
-            return true;
+            return ParseFileZone(headerLength, FileVer);
         }
 
         bool ParseIndexZone()
         {
-            return true;
+            return base.ParseIndexZone();
         }
 
         bool ParseDataZone()
         {
-            return true;
+            return base.ParseDataZone();
         }
 
         bool ParseIndexItems()
         {
-            return true;
+            return base.ParseIndexItems();
         }
 
         /// <summary>
-        /// Lookups return null until parsing is implemented.
+        /// Lookups of the parsed blocks; null when there is none.
         /// </summary>
         public override DataSystem.Common.StreamFile.IndexPointer GetDataPointerByType(ushort paramType)
         {
-            return null;
+            return FindByType(paramType);
         }
 
         public override DataSystem.Common.StreamFile.IndexPointer GetDataPointerByIndex(int index)
         {
-            return null;
+            return FindByIndex(index);
         }
 
         public override unsafe void* GetDataPtr(ushort index)
         {
-           return null;
+           return GetDataPtr(FindByIndex(index));
         }
 
         public override uint GetDataCount()
         {
-            return 0;
+            return (uint)items.Count;
         }
     }
 }

@@ -15,63 +15,66 @@ namespace IndexedFileReaders
         /// </summary>
         string fileFlag = "Pmac5AxisV2\0";
         /// <summary>
-        /// Arguments are ignored; fields keep their initialisers.
+        /// Keeps the buffer and the flag it is read with; Parse checks and indexes it.
         /// </summary>
         internal IndexedFileReader(byte[] buf, string fileFlag)
         {
+            buffer = buf;
+            flag = this.fileFlag = fileFlag;
         }
 
-        protected override byte FileVer { get{return 0;} }
-        protected override byte IndexVer { get { return 0; } }
+        protected override byte FileVer { get { return 2; } }
+        protected override byte IndexVer { get { return (byte)indexVersion; } }
         /// <summary>
-        /// Always reports success, so callers cannot detect a bad buffer here.
+        /// Checks and indexes the file, index and data zones; false on a wrong flag or version or a short
+        /// or broken buffer.
         /// </summary>
         public override bool Parse()
         {
-            return true;
+            return buffer != null && ParseFileZone() && ParseIndexZone() && ParseIndexItems() && ParseDataZone();
         }
 
         bool ParseFileZone()
         {
-            return true;
+            return ParseFileZone(headerLength, FileVer);
         }
 
         bool ParseIndexZone()
         {
-            return true;
+            return base.ParseIndexZone();
         }
 
         bool ParseDataZone()
         {
-            return true;
+            return base.ParseDataZone();
         }
 
         bool ParseIndexItems()
         {
-            return true;
+            return base.ParseIndexItems();
         }
 
         /// <summary>
-        /// Lookups return null or zero for every argument.
+        /// Lookups of the parsed blocks; null when there is none.
         /// </summary>
         public override DataSystem.Common.StreamFile.IndexPointer GetDataPointerByType(ushort paramType)
         {
-            return null;
+            return FindByType(paramType);
         }
 
         public override DataSystem.Common.StreamFile.IndexPointer GetDataPointerByIndex(int index)
         {
-            return null;
+            return FindByIndex(index);
         }
 
         public override unsafe void* GetDataPtr(ushort index)
         {
-           return null;
+           return GetDataPtr(FindByIndex(index));
         }
 
         public override uint GetDataCount()
         {
-            return 0;
+            return (uint)items.Count;
         }
     }
 }

@@ -8,11 +8,11 @@ namespace NativeHandles
         internal ushort LowWord;
         internal ushort HighWord;
         /// <summary>
-        /// Returns a byte view of the pair; currently always null.
+        /// Returns a byte view of the pair.
         /// </summary>
         internal static byte* GetBytePointer(WordPair* pair)
         {
-            return null;
+            return (byte*)pair;
         }
     }
 }

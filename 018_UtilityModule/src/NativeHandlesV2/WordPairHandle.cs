@@ -9,11 +9,11 @@ namespace NativeHandlesV2
         internal ushort FirstValue;
         internal ushort SecondValue;
         /// <summary>
-        /// Untyped pointer to the handle; currently always returns null.
+        /// Untyped pointer to the handle.
         /// </summary>
         public static void* GetVoidPointer(WordPairHandle* handle)
         {
-            return null;
+            return handle;
         }
     }
 }

@@ -15,72 +15,76 @@ namespace VersionedFileReaders
         /// </summary>
         private string fileFlag = "GEN_ParamV5\0";
         /// <summary>
-        /// Arguments are ignored by this constructor.
+        /// Keeps the buffer and the flag it is read with; Parse checks and indexes it.
         /// </summary>
         internal VersionedFileReader(byte[] buf, string fileFlag)
         {
-       }
+            buffer = buf;
+            flag = this.fileFlag = fileFlag;
+        }
 
-        protected override byte FileVer { get{return 0;} }
-        protected override byte IndexVer { get { return 0; } }
+        protected override byte FileVer { get { return 5; } }
+        protected override byte IndexVer { get { return (byte)indexVersion; } }
 
         /// <summary>
-        /// Reports success without checking the flag or lengths.
+        /// Checks and indexes the file, index and data zones; false on a wrong flag or version or a short
+        /// or broken buffer.
         /// </summary>
         public override bool Parse()
         {
-            return true;
+            return buffer != null && ParseFileZone() && ParseIndexZone() && ParseIndexItems() && ParseDataZone();
         }
 
         bool ParseFileZone()
         {
-            return true;
+            return ParseFileZone(headerLength, FileVer);
         }
 
         bool ParseIndexZone()
         {
-            return true;
+            return base.ParseIndexZone();
         }
 
         bool ParseDataZone()
         {
-            return true;
+            return base.ParseDataZone();
         }
 
         bool ParseIndexItems()
         {
-            return true;
+            return base.ParseIndexItems();
         }
 
         public override DataSystem.Common.StreamFile.IndexPointer GetDataPointerByType(ushort paramType)
         {
-            return null;
+            return FindByType(paramType);
         }
 
         /// <summary>
-        /// Only reader that overrides the per-type version lookup; it still returns 0.
+        /// Only reader that overrides the per-type version lookup.
         /// </summary>
         public override ushort GetDataVersionByType(ushort paramType)
         {
-            return 0;
+            DataSystem.Common.StreamFile.IndexPointer ptr = FindByType(paramType);
+            return ptr == null ? (ushort)0 : ptr.ParamVer;
         }
        
         /// <summary>
-        /// Index and pointer lookups return null for any argument.
+        /// Lookups of the parsed blocks; null when there is none.
         /// </summary>
         public override DataSystem.Common.StreamFile.IndexPointer GetDataPointerByIndex(int index)
         {
-            return null;
+            return FindByIndex(index);
         }
 
         public override unsafe void* GetDataPtr(ushort index)
         {
-            return null;
+            return GetDataPtr(FindByIndex(index));
         }
 
         public override uint GetDataCount()
         {
-            return 0;
+            return (uint)items.Count;
         }
     }
 }

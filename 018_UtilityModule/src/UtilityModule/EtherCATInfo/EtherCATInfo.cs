@@ -271,7 +271,7 @@ namespace UtilityModule.EtherCATInfo
         {
             // An enum needs at least one EnumInfo entry, and its BaseType must not match either
             // string literal compared here; the comparison is case-sensitive.
-            get { return EnumInfo != null && EnumInfo.Count != 0 && String.Compare(BaseType, "boole", false) != 0 && String.Compare(BaseType, SystemDefine.SD_STRING, false) != 0; }
+            get { return EnumInfo != null && EnumInfo.Count != 0 && String.Compare(BaseType, "BOOL", false) != 0 && String.Compare(BaseType, SystemDefine.SD_STRING, false) != 0; }
         }
 
         public bool IsString

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
 using DataSystem.Common.StreamFile;
 using DataSystem.Common.NetRW;
 using UtilityModule.FileProtocol;
@@ -21,11 +24,16 @@ namespace UtilityModule.FileProtocol
             ushort paramVer = 0);
 
         /// <summary>
-        /// Factory by index version; currently returns null.
+        /// Writer of the format that the flag names, with the given index version; null for an
+        /// unknown flag.
         /// </summary>
         public static FileProtocolWriter Init(ushort indexVer, string fileFlag)
         {
-            return null;
+            if (FileProtocolReader.HeaderLength(fileFlag) < 0)
+            {
+                return null;
+            }
+            return new FileWriters.BlockFileWriter(fileFlag, indexVer);
         }
 
         /// <summary>
@@ -34,12 +42,15 @@ namespace UtilityModule.FileProtocol
         public DataSystem.Common.StreamFile.IndexPointer AddWithHead<T>(ushort paramType, T val, 
             ushort paramVer = 0) where T : struct
         {
-            return null;
+            return AddBlock(paramType, CreateBuf(val), paramVer);
         }
 
+        /// <summary>
+        /// A block with head: item count and item size (WordPairHandle), then the items.
+        /// </summary>
         protected byte[] CreateBuf<T>(T val) where T : struct
         {
-            return null;
+            return CreateBuf(new T[] { val });
         }
 
         /// <summary>
@@ -48,20 +59,52 @@ namespace UtilityModule.FileProtocol
         public DataSystem.Common.StreamFile.IndexPointer AddWithHead<T>(ushort paramType, T[] val,
             ushort paramVer = 0) where T : struct
         {
-            return null;
+            return AddBlock(paramType, CreateBuf(val), paramVer);
         }
 
         protected byte[] CreateBuf<T>(T[] arr) where T : struct
         {
-            return null;
+            int size = Marshal.SizeOf(typeof(T));
+            var head = new NativeHandlesV2.WordPairHandle { FirstValue = (ushort)arr.Length, SecondValue = (ushort)size };
+            var stream = new MemoryStream();
+            stream.Write(ToBytes(head), 0, Marshal.SizeOf(head));
+            foreach (T item in arr)
+            {
+                stream.Write(ToBytes(item), 0, size);
+            }
+            return stream.ToArray();
         }
 
         /// <summary>
-        /// Intended to join the zones into the final file bytes; currently returns null.
+        /// The bytes of one struct as it lies in memory.
+        /// </summary>
+        internal static byte[] ToBytes<T>(T val) where T : struct
+        {
+            byte[] bytes = new byte[Marshal.SizeOf(typeof(T))];
+            IntPtr p = Marshal.AllocHGlobal(bytes.Length);
+            try
+            {
+                Marshal.StructureToPtr(val, p, false);
+                Marshal.Copy(p, bytes, 0, bytes.Length);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(p);
+            }
+            return bytes;
+        }
+
+        /// <summary>
+        /// The whole file: file zone, index zone, data zone.
         /// </summary>
         public byte[] TotalBuf()
         {
-            return null;
+            var stream = new MemoryStream();
+            foreach (byte[] zone in new[] { CreateFileZone(), CreateIndexZone(), CreateDataZone() })
+            {
+                stream.Write(zone, 0, zone.Length);
+            }
+            return stream.ToArray();
         }
     }
 }

@@ -159,11 +159,12 @@ namespace Tests.TelleTo
             Assert.False((bool)_server.Send("{\"ID\":300,\"SigInfoStr\":\"[{\"}")["Result"]);
             Assert.True((bool)_server.Send(new { ID = 4, RegAddr = "D1", DataType = 3 })["Result"]);
 
-            _server.Host.CallDelayMs = 1000;
+            _server.Host.CallDelayMs = 2000;
+            System.Threading.ThreadPool.SetMinThreads(16, 16);
             try
             {
                 Task<JObject> slow = Task.Run(() => _server.Send(new { ID = 4, RegAddr = "D1", DataType = 3 }));
-                System.Threading.Thread.Sleep(300);
+                System.Threading.Thread.Sleep(800);
                 Assert.Equal("IsBusy", (string)_server.Send(new { ID = 4, RegAddr = "D1", DataType = 3 })["ErrMsg"]);
                 Assert.True((bool)slow.Result["Result"]);
             }

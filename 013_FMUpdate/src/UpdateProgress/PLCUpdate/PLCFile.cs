@@ -4,6 +4,7 @@ using FM_Update.Data.PLC;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace FM_Update.UpdateProgress.PLCUpdate
@@ -130,6 +131,12 @@ namespace FM_Update.UpdateProgress.PLCUpdate
                 return UpdateErr.UnSupportFileType;
             }
 
+            // fwd：所有固件的段一起列出
+            if (_suffix == "fwd" && fileVersions.Count > 0)
+            {
+                fileVersion = fileVersions[0];
+                secInfo = fileVersion == 1 ? (object)_secInfos.SelectMany(l => l).Cast<SecInfo_Basic>().ToList() : _secInfos.SelectMany(l => l).Cast<SecInfo_V2>().ToList();
+            }
             return UpdateErr.Success;
         }
 
@@ -245,7 +252,9 @@ namespace FM_Update.UpdateProgress.PLCUpdate
             packBuf = new byte[PackLen];
             if (fileAddr < secEndAddr)
             {
-                Array.Copy(m_buffer, (Int64)fileAddr, packBuf, 0, PackLen);
+                // 段末的最后一帧只取到段结束
+                packBuf = new byte[Math.Min(PackLen, secEndAddr - fileAddr)];
+                Array.Copy(m_buffer, (Int64)fileAddr, packBuf, 0, packBuf.Length);
                 return true;
             }
             return false;

@@ -95,11 +95,17 @@ namespace TelleTo
         {
             try
             {
-                // Starts with one free slot and a maximum of one.
-                startSignal = new Semaphore(1, 1);
+                this.sever = sever;
                 connection = new ServerConnection(ip, port);
                 sendHandlers = CreateSendHandlers();
                 receiveHandlers = CreateReceiveHandlers();
+                CommunicationLayer.CmdSignal.TransCMDHandle += OnCommand;
+                lock (syncRoot)
+                {
+                    // No free slot: the worker waits until CompleteInit releases it.
+                    startSignal = new Semaphore(0, 1);
+                    Monitor.PulseAll(syncRoot);
+                }
             }
             catch (Exception)
             {
@@ -111,6 +117,7 @@ namespace TelleTo
         {
             if (connection != null)
             {
+                CommunicationLayer.CmdSignal.TransCMDHandle -= OnCommand;
                 connection.Run();
             }
         }

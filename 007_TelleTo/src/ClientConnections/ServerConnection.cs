@@ -39,6 +39,7 @@ namespace ClientConnections
         public void SendResponse(CMDType type, long requestId, ImplementResult result, EndPoint endPoint)
         {
             DLSeverSendCMD cMD = new DLSeverSendCMD();
+            cMD.ID = (int)type;
             cMD.CMD = type.ToString();
             cMD.RequestId = requestId;
             cMD.Result = result;

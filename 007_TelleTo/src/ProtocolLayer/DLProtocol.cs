@@ -34,6 +34,15 @@ namespace TelleTo.ProtocolLayer
             {
                 mSocket.Close();
             }
+            RevSignal.TransDataHandle -= ParseData;
+        }
+
+        /// <summary>
+        /// 发送数据
+        /// </summary>
+        public void Send(byte[] data, EndPoint reciver)
+        {
+            mSocket.SendData(data, reciver);
         }
 
         /// <summary>

@@ -313,6 +313,7 @@ namespace FM_Update.WinForms
                         Appconfig.PLCBaudrate = comFrom.BaudRate;
 
                         Appconfig.RemoteIP = comFrom.IpAddr;
+                        Appconfig.PLCBootIP = comFrom.IpAddr;
                         Appconfig.LocalIP = comFrom.LocalIP;
                         // Passes the chosen local IP on to NetWorkSetting. RecoverNetWorkConfig is
                         // called when the form closes.
@@ -546,7 +547,7 @@ namespace FM_Update.WinForms
                 bool isNeedReadState = false;
                 _updateResult = false;
                 _progressType = E_ProgressType.PLC;
-                logTxt.Clear();
+                Invoke(new Common.Action(() => logTxt.Clear()));
                 // The fixed two-second pause runs before the update starts on the UI thread.
                 Thread.Sleep(2000);
 
@@ -705,18 +706,13 @@ namespace FM_Update.WinForms
                     var data = text.Split('\r', '\n');
                     var lts = new List<string>(logTxt.Lines);
                     // Caps the box. When the current lines plus the new pieces exceed 50, the new
-                    // pieces are added, one empty entry is removed, entries shift left by one, and
-                    // only the last 25 are kept. Example: 48 lines plus "a\r\nb" (split into "a",
-                    // "", "b") gives 51 > 50. The empty entry is dropped, giving 50; after the
-                    // shift the last 25 are kept.
+                    // pieces are added, one empty entry is removed, and only the last 25 are kept.
+                    // Example: 48 lines plus "a\r\nb" (split into "a", "", "b") gives 51 > 50. The
+                    // empty entry is dropped, giving 50, and the last 25 are kept.
                     if (lts.Count + data.Length > 50)
                     {
                         lts.AddRange(data);
                         lts.Remove("");
-                        for (var i = 0; i < lts.Count - 1; i++)
-                        {
-                            lts[i] = lts[i + 1];
-                        }
 
                         lts.RemoveRange(0, lts.Count - 25);
                         logTxt.Lines = lts.ToArray();
@@ -979,6 +975,8 @@ namespace FM_Update.WinForms
             catch (Exception)
             {
                 _updateResult = false;
+                ShowLog(UpdateNotify.UpdateFail);
+                ChangeUIByStop();
             }
             finally
             {

@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using FM_Update.Common;
+using FM_Update.Data;
+using FM_Update.WinForms;
+using PLCBootLoader;
+using Xunit;
+
+namespace Tests.FMUpdate
+{
+    [Collection("BootLoader")]
+    public class MainFormTests
+    {
+        private readonly string _dir = TestDir.Make();
+
+        private static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        /// <summary>
+        /// Pumps the window's messages until the condition holds (at most 30 s).
+        /// </summary>
+        private static void PumpUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < 30)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void WindowUpdatesOverTcpReportsFailureAndSavesItsSettings()
+        {
+            var sections = FirmwareFiles.Sections((0x2000, 1, 3000), (0x4000, 15, 10));
+            Appconfig.ConfigFile = Path.Combine(_dir, "FM_Update.config.xml");
+            Appconfig.Tool = E_ProgressType.PLC.ToString();
+            Appconfig.File = FirmwareFiles.Sys(_dir, sections, 3);
+            Appconfig.PLCCOMPort = E_CommMode.Eth.ToString();
+            Appconfig.PLCBootIP = "127.0.0.1";
+            Appconfig.RemoteIP = "127.0.0.2";
+            Appconfig.PLC_DownloadMode = (int)E_DownloadMode.User;
+            Appconfig.IsServiceCommand = false;
+            Appconfig.SaveConfigToFile();
+            Appconfig.File = "";
+            Appconfig.LoadConfigFromFile();
+
+            string image = Path.Combine(_dir, "image.bin");
+            var device = new BootLoaderDevice(image);
+            device.StartTcp("127.0.0.1");
+            var form = new MainForm();
+            try
+            {
+                form.Show();
+                var start = Field<ToolStripMenuItem>(form, "startUpdateTsBtn");
+                var log = Field<RichTextBox>(form, "logTxt");
+                Assert.Equal(UpdateNotify.StartUpdate, start.Text);
+
+                start.PerformClick();
+                Assert.Equal(UpdateNotify.Stop, start.Text);
+                PumpUntil(() => log.Text.Contains(UpdateNotify.UpdateSuccess) || log.Text.Contains(UpdateNotify.UpdateFail));
+                Assert.Contains(UpdateNotify.UpdateSuccess, log.Text);
+                Assert.Equal(UpdateNotify.StartUpdate, start.Text);
+                Assert.Equal(sections[0].Data, FirmwareFiles.ReadImage(image)[0x2000]);
+
+                device.Stop();
+                start.PerformClick();
+                PumpUntil(() => log.Text.Contains(UpdateNotify.UpdateFail));
+                Assert.Contains(UpdateNotify.UpdateFail, log.Text);
+                PumpUntil(() => start.Text == UpdateNotify.StartUpdate);
+                Assert.Equal(UpdateNotify.StartUpdate, start.Text);
+            }
+            finally
+            {
+                device.Stop();
+                form.Close();
+            }
+
+            string file = Appconfig.File;
+            Appconfig.File = "";
+            Appconfig.LoadConfigFromFile();
+            Assert.Equal(file, Appconfig.File);
+            Assert.Equal("127.0.0.2", Appconfig.RemoteIP);
+        }
+    }
+}

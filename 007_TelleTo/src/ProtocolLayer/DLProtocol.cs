@@ -22,6 +22,12 @@ namespace TelleTo.ProtocolLayer
             mSocket = new UdpSocket();
             mSocket.Init(ip, port);
 
+            // Json.NET reads each message type by reflection once; doing it here, before any other
+            // thread runs, keeps that first reflection off the threads that later share the
+            // runtime's reflection cache (Mono on ARM64 crashes on concurrent first use).
+            new DLSeverReceiveCMD().ConvertToJson();
+            new DLSeverSendCMD().ConvertToJson();
+
             RevSignal.TransDataHandle += ParseData;
         }
 

@@ -49,21 +49,21 @@ namespace FM_Update.UpdateProgress
         }
 
         /// <summary>
-        /// Reads one frame; false at the end of the stream, on a broken frame or when the frame
-        /// is not complete in time.
+        /// Reads one frame; false at the end of the stream or on a broken frame. A stream with a
+        /// read timeout throws when the frame is not complete in time.
         /// </summary>
-        public static bool ReadFrame(Stream stream, out byte cmd, out byte[] payload, int timeoutMs = Timeout.Infinite)
+        public static bool ReadFrame(Stream stream, out byte cmd, out byte[] payload)
         {
             cmd = 0;
             payload = null;
             byte[] head = new byte[7];
-            if (!ReadAll(stream, head, timeoutMs) || head[0] != 0xA5 || head[1] != 0x5A)
+            if (!ReadAll(stream, head) || head[0] != 0xA5 || head[1] != 0x5A)
                 return false;
             int length = BitConverter.ToInt32(head, 3);
             if (length < 0 || length > 16 * 1024 * 1024)
                 return false;
             byte[] rest = new byte[length + 1];
-            if (!ReadAll(stream, rest, timeoutMs))
+            if (!ReadAll(stream, rest))
                 return false;
             if ((byte)(Sum(head, 2, 5) + Sum(rest, 0, length)) != rest[length])
                 return false;
@@ -81,15 +81,12 @@ namespace FM_Update.UpdateProgress
             return sum;
         }
 
-        private static bool ReadAll(Stream stream, byte[] buffer, int timeoutMs)
+        private static bool ReadAll(Stream stream, byte[] buffer)
         {
             int read = 0;
             while (read < buffer.Length)
             {
-                var pending = stream.ReadAsync(buffer, read, buffer.Length - read);
-                if (!pending.Wait(timeoutMs))
-                    return false;
-                int n = pending.Result;
+                int n = stream.Read(buffer, read, buffer.Length - read);
                 if (n <= 0)
                     return false;
                 read += n;
@@ -105,12 +102,13 @@ namespace FM_Update.UpdateProgress
     {
         private readonly Stream _stream;
         private readonly IDisposable _owner;
-        private readonly object _lock = new object();
+        private readonly object _lock;
 
         private BootLink(Stream stream, IDisposable owner)
         {
             _stream = stream;
             _owner = owner;
+            _lock = stream;
         }
 
         /// <summary>
@@ -154,9 +152,7 @@ namespace FM_Update.UpdateProgress
             }
             try
             {
-                // Unbuffered: a buffered read-write stream hands back what it has just written.
-                var device = new FileStream(portName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
-                return new BootLink(device, device);
+                return new BootLink(DeviceFileStream.Get(portName), null);
             }
             catch (Exception)
             {
@@ -174,10 +170,15 @@ namespace FM_Update.UpdateProgress
             {
                 try
                 {
+                    _stream.ReadTimeout = timeoutMs;
+                    _stream.WriteTimeout = timeoutMs;
+                    var device = _stream as DeviceFileStream;
+                    if (device != null)
+                        device.Discard();
                     BootProtocol.WriteFrame(_stream, cmd, payload);
                     byte replyCmd;
                     byte[] reply;
-                    if (!BootProtocol.ReadFrame(_stream, out replyCmd, out reply, timeoutMs) || replyCmd != cmd || reply.Length < 1)
+                    if (!BootProtocol.ReadFrame(_stream, out replyCmd, out reply) || replyCmd != cmd || reply.Length < 1)
                         return null;
                     return reply;
                 }
@@ -190,7 +191,100 @@ namespace FM_Update.UpdateProgress
 
         public void Dispose()
         {
-            _owner.Dispose();
+            if (_owner != null)
+                _owner.Dispose();
+        }
+
+        /// <summary>
+        /// A serial device opened as its device file, once per process: a reader thread keeps
+        /// what arrives, and reads wait for it up to ReadTimeout, so no read is left pending on
+        /// the device when a request times out.
+        /// </summary>
+        private sealed class DeviceFileStream : Stream
+        {
+            private static readonly System.Collections.Generic.Dictionary<string, DeviceFileStream> _open = new System.Collections.Generic.Dictionary<string, DeviceFileStream>();
+            private readonly FileStream _writer;
+            private readonly System.Collections.Generic.Queue<byte> _received = new System.Collections.Generic.Queue<byte>();
+
+            internal static DeviceFileStream Get(string path)
+            {
+                lock (_open)
+                {
+                    DeviceFileStream stream;
+                    if (!_open.TryGetValue(path, out stream))
+                    {
+                        stream = new DeviceFileStream(path);
+                        _open[path] = stream;
+                    }
+                    return stream;
+                }
+            }
+
+            private DeviceFileStream(string path)
+            {
+                // Unbuffered, one stream a direction: a buffered read-write file stream hands back
+                // what it has just written.
+                _writer = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
+                var reader = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+                new Thread(() =>
+                {
+                    byte[] buffer = new byte[4096];
+                    int n;
+                    while ((n = reader.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        lock (_received)
+                        {
+                            for (int i = 0; i < n; i++)
+                                _received.Enqueue(buffer[i]);
+                            Monitor.PulseAll(_received);
+                        }
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            internal void Discard()
+            {
+                lock (_received)
+                    _received.Clear();
+            }
+
+            public override int ReadTimeout { get; set; }
+            public override int WriteTimeout { get; set; }
+            public override bool CanTimeout { get { return true; } }
+            public override bool CanRead { get { return true; } }
+            public override bool CanSeek { get { return false; } }
+            public override bool CanWrite { get { return true; } }
+            public override long Length { get { throw new NotSupportedException(); } }
+            public override long Position { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                lock (_received)
+                {
+                    while (_received.Count == 0)
+                    {
+                        if (!Monitor.Wait(_received, ReadTimeout))
+                            throw new TimeoutException();
+                    }
+                    int n = Math.Min(count, _received.Count);
+                    for (int i = 0; i < n; i++)
+                        buffer[offset + i] = _received.Dequeue();
+                    return n;
+                }
+            }
+
+            public override void Write(byte[] buffer, int offset, int count)
+            {
+                _writer.Write(buffer, offset, count);
+            }
+
+            public override void Flush()
+            {
+                _writer.Flush();
+            }
+
+            public override long Seek(long offset, SeekOrigin origin) { throw new NotSupportedException(); }
+            public override void SetLength(long value) { throw new NotSupportedException(); }
         }
     }
 }

@@ -472,7 +472,8 @@ namespace FM_Update.WinForms
                 // confirms. Cancelling, or a failed reset, aborts the start with no UI change.
                 if (_progressType == E_ProgressType.PLC && _plcOnline)
                 {
-                    var isGoSoftReset = XdMessageBox.Show(string.Format("{0}\r\n{1}", UpdateNotify.PLCSoftReset, UpdateNotify.PLCSoftRestore), UpdateNotify.Notify,MessageBoxButtons.OKCancel,MessageBoxIcon.Question);
+                    // In service mode the hidden window can't be answered: the caller's upgrade command is the consent.
+                    var isGoSoftReset = Appconfig.IsServiceCommand ? DialogResult.OK : XdMessageBox.Show(string.Format("{0}\r\n{1}", UpdateNotify.PLCSoftReset, UpdateNotify.PLCSoftRestore), UpdateNotify.Notify,MessageBoxButtons.OKCancel,MessageBoxIcon.Question);
                     if (isGoSoftReset == DialogResult.OK)
                     {
                         if (!_checkPLCpg.SoftReset())

@@ -230,15 +230,24 @@ namespace FM_Update.UpdateProgress
                 {
                     byte[] buffer = new byte[4096];
                     int n;
-                    while ((n = reader.Read(buffer, 0, buffer.Length)) > 0)
+                    try
                     {
-                        lock (_received)
+                        while ((n = reader.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            for (int i = 0; i < n; i++)
-                                _received.Enqueue(buffer[i]);
-                            Monitor.PulseAll(_received);
+                            lock (_received)
+                            {
+                                for (int i = 0; i < n; i++)
+                                    _received.Enqueue(buffer[i]);
+                                Monitor.PulseAll(_received);
+                            }
                         }
                     }
+                    catch (IOException)
+                    {
+                        // The device is gone (the cable's other end closed).
+                    }
+                    lock (_open)
+                        _open.Remove(path);
                 }) { IsBackground = true }.Start();
             }
 

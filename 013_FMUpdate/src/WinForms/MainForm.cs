@@ -382,10 +382,11 @@ namespace FM_Update.WinForms
             try
             {
                 var buff = new byte[2048];
-                DllImportLib.SOEM_InitAdapterAndScanSalve(Appconfig.EtherCATSlaveAdapter);
                 var text = string.Empty;
                 if (Appconfig.EtherCATSlaveStationId.Length > 0)
                 {
+                    // Opened only when there are stations: the write below closes it.
+                    DllImportLib.SOEM_InitAdapterAndScanSalve(Appconfig.EtherCATSlaveAdapter);
                     ThreadPool.QueueUserWorkItem(delegate(object o)
                     {
                         // Pins the station array so the native call gets a stable pointer. The pin
@@ -425,9 +426,9 @@ namespace FM_Update.WinForms
                     return;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                var errorMes = UpdateNotify.StartUpdate;
+                var errorMes = ex.Message;
                 ShowLog(errorMes);
                 return;
             }

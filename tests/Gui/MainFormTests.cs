@@ -16,7 +16,24 @@ namespace Tests.FMUpdate
     {
         private readonly string _dir = TestDir.Make();
 
-        private static T Field<T>(object form, string name)
+        /// <summary>
+        /// Closes the window as its close box does, after its online check has ended: the check's
+        /// last pass aborts its own (pool) thread once the window is disposed, which the program
+        /// survives only because it ends, and this test process must go on.
+        /// </summary>
+        internal static void Close(MainForm form)
+        {
+            form.GetType().GetField("_checkPLCOnilnethreadFalg", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
+            var wait = Stopwatch.StartNew();
+            while (wait.ElapsedMilliseconds < 500)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            form.Close();
+        }
+
+        internal static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
@@ -24,7 +41,7 @@ namespace Tests.FMUpdate
         /// <summary>
         /// Pumps the window's messages until the condition holds (at most 30 s).
         /// </summary>
-        private static void PumpUntil(Func<bool> done)
+        internal static void PumpUntil(Func<bool> done)
         {
             var clock = Stopwatch.StartNew();
             while (!done() && clock.Elapsed.TotalSeconds < 30)
@@ -63,22 +80,21 @@ namespace Tests.FMUpdate
 
                 start.PerformClick();
                 Assert.Equal(UpdateNotify.Stop, start.Text);
-                PumpUntil(() => log.Text.Contains(UpdateNotify.UpdateSuccess) || log.Text.Contains(UpdateNotify.UpdateFail));
+                PumpUntil(() => start.Text == UpdateNotify.StartUpdate && (log.Text.Contains(UpdateNotify.UpdateSuccess) || log.Text.Contains(UpdateNotify.UpdateFail)));
                 Assert.Contains(UpdateNotify.UpdateSuccess, log.Text);
                 Assert.Equal(UpdateNotify.StartUpdate, start.Text);
                 Assert.Equal(sections[0].Data, FirmwareFiles.ReadImage(image)[0x2000]);
 
                 device.Stop();
                 start.PerformClick();
-                PumpUntil(() => log.Text.Contains(UpdateNotify.UpdateFail));
+                PumpUntil(() => start.Text == UpdateNotify.StartUpdate && log.Text.Contains(UpdateNotify.UpdateFail));
                 Assert.Contains(UpdateNotify.UpdateFail, log.Text);
-                PumpUntil(() => start.Text == UpdateNotify.StartUpdate);
                 Assert.Equal(UpdateNotify.StartUpdate, start.Text);
             }
             finally
             {
                 device.Stop();
-                form.Close();
+                Close(form);
             }
 
             string file = Appconfig.File;

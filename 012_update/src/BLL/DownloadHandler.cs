@@ -195,8 +195,8 @@ namespace update.BLL
             {
                 NLogHelper.logger.Trace("fileOperateUpdate isFileOperateError = true");
                 GlobalVariable.sVersions = GlobalVariable.sVersionsBackup;
-                //如果失败则需要删除相应的文件
-                delDirectoryFiles(parametre.sVersionPath);
+                //如果失败则需要删除相应的文件（版本目录）
+                delDirectoryFiles(parametre.sVersionPath.Substring(0, lastVersionPathIndex) + CommCall.GetVersionName(parametre.sVersion).Replace(" ", "_"));
                 fileNotifyEvent?.Invoke(FileOperateStatus.fileOperateFailure, parametre);
                 return;
             }

@@ -107,7 +107,7 @@ namespace update.BLL
             {
                 foreach (var item in localVersions.versionList)
                 {
-                    var path = GlobalVariable.appParentPath + CommCall.GetVersionName(item.Name.Trim());
+                    var path = GlobalVariable.appParentPath + item.Name.Trim();
                     appVersionFileInfos.Add(new AppVersionFileInfo()
                     {
                         Name = item.Name,
@@ -184,11 +184,11 @@ namespace update.BLL
                         GlobalVariable.clientUpgradeConfig = clientConfig;
                         return;
                     }
-                    string[] tArr = GlobalVariable.clientUpgradeConfig.Tag.Split(' ');
+                    string[] tArr = (GlobalVariable.clientUpgradeConfig.Tag ?? "").Split(' ');
                     string temp = "";
                     foreach (var tStr in tArr)
                     {
-                        temp += tStr.Substring(0, tStr.IndexOf('(')) + " ";
+                        temp += (tStr.IndexOf('(') < 0 ? tStr : tStr.Substring(0, tStr.IndexOf('('))) + " ";
                     }
                     if (!string.IsNullOrEmpty(temp))
                     {

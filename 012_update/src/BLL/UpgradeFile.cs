@@ -24,5 +24,7 @@ namespace update.BLL
         none,   // 无状态
         fileDownload, // 文件差异化比较，需要下载
         fileOperate,    // 文件差异化比较，需要操作（存在本地）
+        fileNoDownload, // 文件差异化比较，不需要下载
+        fileDelete,     // 文件差异化比较，只需删除
     }
 }

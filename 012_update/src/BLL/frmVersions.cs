@@ -114,11 +114,11 @@ namespace update.BLL
                         var lvsvrItem = GlobalVariable.tVersions.Find(t => t.Name.Equals(item.Name));
                         if (lvsvrItem != null)
                         {
-                            allVersions.Add(new AppVersionFileInfo { Name = lvsvrItem.Name, Desc = lvsvrItem.Desc, Tags = lvsvrItem.Tags, IsLocalVersion = true, UpgradeCompare = FileCompareStatus.none, UpgradeFileInfos = null });
+                            allVersions.Add(new AppVersionFileInfo { Name = lvsvrItem.Name, Desc = lvsvrItem.Desc, Tags = lvsvrItem.Tags, IsLocalVersion = true, UpgradeCompare = (int)FileCompareStatus.none, UpgradeFileInfos = null });
                             continue;
                         }
                     }
-                    allVersions.Add(new AppVersionFileInfo { Name = item.Name, Desc = item.Desc, Tags = item.Tags, IsLocalVersion = true, UpgradeCompare = FileCompareStatus.none, UpgradeFileInfos = null });
+                    allVersions.Add(new AppVersionFileInfo { Name = item.Name, Desc = item.Desc, Tags = item.Tags, IsLocalVersion = true, UpgradeCompare = (int)FileCompareStatus.none, UpgradeFileInfos = null });
                 }
 
                 if (GlobalVariable.tVersions != null)
@@ -159,7 +159,7 @@ namespace update.BLL
         public static void refreshVersionCompare(List<AppVersionFileInfo> allVersions)
         {
             RequestUpgrade compare = new RequestUpgrade();
-            var updatecollection = allVersions.FindAll(t => t.UpgradeCompare != FileCompareStatus.none);
+            var updatecollection = allVersions.FindAll(t => t.UpgradeCompare != (int)FileCompareStatus.none);
             foreach (var versionInfo in updatecollection)
             {
                 versionInfo.UpgradeCompare = compare.compareVersion(versionInfo.Name);

@@ -49,5 +49,14 @@ namespace Peltaro.Entity
         fileAdd = 1,//文件新增
         fileModify = 2,//文件修改
         fileDelete = 3,//文件删除
+        // 升级程序中的名称：新增（下载）、修改（下载更新）、删除
+        add = fileAdd,
+        download = fileAdd,
+        newFile = fileAdd,
+        modify = fileModify,
+        downloadUpdate = fileModify,
+        overWrite = fileModify,
+        delete = fileDelete,
+        delFile = fileDelete,
     }  
 }

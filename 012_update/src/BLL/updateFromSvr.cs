@@ -19,6 +19,11 @@ namespace update.BLL
         public updateFromSvr()
         {
         }
+
+        public updateFromSvr(Parametre parametre)
+        {
+            this.parametre = parametre;
+        }
         
         /// <summary>
         /// 删除文件

@@ -843,7 +843,7 @@ namespace Peltaro.Util
                     if (!delList.Exists(t =>
                     {
                         string checkName = sourcePath + "\\" + Path.GetFileName(sourceFiles[i]);
-                        return t.ToLower().Equals(checkName.ToLower());
+                        return SamePath(t, checkName);
                     }))
                     {
                         // strList holds paths under tVersion. Each is mapped to sVersion at its
@@ -855,7 +855,7 @@ namespace Peltaro.Util
                             int tempIndex = t.LastIndexOf(tVersion);
                             string newTempName = t.Substring(0, tempIndex) + sVersion + t.Substring(tempIndex + tVersion.Length);
                             string checkName = sourcePath + "\\" + Path.GetFileName(sourceFiles[i]);
-                            return newTempName.ToLower().Equals(checkName.ToLower());
+                            return SamePath(newTempName, checkName);
                         }))
                         {
                             int index1 = sourcePath.LastIndexOf(sVersion);
@@ -864,7 +864,7 @@ namespace Peltaro.Util
                             //需要补的文件的相对路径
                             string sourceFilePath = sourceFiles[i].Substring(sourceFiles[i].LastIndexOf(GetVersionName(sVersion).Replace(" ", "_")) + sVersion.Length).ToLower();
                             //旧版本存在需要补充的文件
-                            if (svrFiles.Contains(sourceFilePath))
+                            if (svrFiles.Exists(t => SamePath(t, sourceFilePath)))
                             {
                                 //需要添加的路径
                                 int index2 = savePath.LastIndexOf(tVersion);
@@ -901,6 +901,15 @@ namespace Peltaro.Util
             }
         }
 
+
+        /// <summary>
+        /// Paths compared case-insensitively, either separator standing for the other (Mono keeps
+        /// the separators a path was built with).
+        /// </summary>
+        private static bool SamePath(string a, string b)
+        {
+            return a.Replace('\\', '/').ToLower().Equals(b.Replace('\\', '/').ToLower());
+        }
 
         /// <summary>
         /// 判断文件是否被其他进程占用

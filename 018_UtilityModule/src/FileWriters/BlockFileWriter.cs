@@ -56,9 +56,8 @@ namespace FileWriters
         /// </summary>
         protected override byte[] CreateFileZone()
         {
-            BuildIndex();
             int headerLength = FileProtocolReader.HeaderLength(fileFlag);
-            int indexLength = indexRecords.Count * System.Runtime.InteropServices.Marshal.SizeOf(typeof(ObjectIndexRecord));
+            int indexLength = indexItems.Count * System.Runtime.InteropServices.Marshal.SizeOf(typeof(ObjectIndexRecord));
             uint dataLength = 0;
             dataBlocks.ForEach(b => dataLength += (uint)b.Length);
             flags = new FlagsAndCounters
@@ -67,7 +66,7 @@ namespace FileWriters
                 ThirdByte = (byte)indexVer,
                 FourthByte = (byte)(indexVer >> 8),
                 FirstCounter = (uint)(FileProtocolReader.FlagLength + headerLength + indexLength) + dataLength,
-                SecondCounter = (uint)indexRecords.Count,
+                SecondCounter = (uint)indexItems.Count,
                 ThirdCounter = dataLength
             };
             byte[] zone = new byte[FileProtocolReader.FlagLength + headerLength];

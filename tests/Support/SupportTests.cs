@@ -162,7 +162,7 @@ namespace Tests.Support
             pou.RCErrInfo.Add(new ErrInfoStruct { ErrField = ErrFieldEnum.ObjectName, ErrDescription = 0x10 });
             pou.ParamVars[0].RCErrInfo.Add(new ErrInfoStruct { ErrField = ErrFieldEnum.ObjectName, ErrDescription = 0x11 });
             Assert.True(pou.RC_NameIsError);
-            Assert.Equal("Main:E10" + Environment.NewLine + "Main.Speed:" + pou.ParamVars[0].GetErrorString() + Environment.NewLine, pou.GetErrorString());
+            Assert.Equal("Main:E10" + Environment.NewLine + "Main.Speed:E11;" + Environment.NewLine + Environment.NewLine, pou.GetErrorString());
             pou.ClearErrorInfo();
             Assert.True(pou.RC_Result);
 

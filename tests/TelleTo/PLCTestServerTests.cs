@@ -75,6 +75,7 @@ namespace Tests.TelleTo
             Assert.Equal("1.5", WriteAndRead("D20", 10, "1.5"));
             Assert.Equal("-2.25", WriteAndRead("D30", 11, "-2.25"));
             Assert.Equal("-9000000000", WriteAndRead("D40", 5, "-9000000000"));
+            Assert.Equal("18446744073709551615", WriteAndRead("D44", 9, "18446744073709551615"));
             Assert.Equal("1", WriteAndRead("M5", 1, "TRUE"));
 
             // UINT8 goes into the low byte; the high byte keeps what the register held.
@@ -95,6 +96,9 @@ namespace Tests.TelleTo
             _server.Send(new { ID = 5, RegAddr = "D70", Num = 2, Value = new[] { "1", "2" }, DataType = 6 });
             JObject back = _server.Send(new { ID = 6, RegAddr = "D70", Num = 2, DataType = 7 });
             Assert.Equal(new[] { "4609", "22018" }, back["Value"].ToObject<string[]>());
+            // 8-bit values are read back one a register, from the low bytes.
+            JObject bytes = _server.Send(new { ID = 6, RegAddr = "D70", Num = 2, DataType = 6 });
+            Assert.Equal(new[] { "1", "2" }, bytes["Value"].ToObject<string[]>());
         }
 
         [Fact]
@@ -154,6 +158,7 @@ namespace Tests.TelleTo
             JObject bad = _server.Send(new { ID = 3, RegAddr = "D1", Value = "abc", DataType = 3 });
             Assert.False((bool)bad["Result"]);
             Assert.Equal("UnsupportValue", (string)bad["ErrMsg"]);
+            Assert.Equal("UnsupportValue", (string)_server.Send(new { ID = 3, RegAddr = "D1", Value = "-1", DataType = 9 })["ErrMsg"]);
             Assert.Equal("UnsupprotDataType", (string)_server.Send(new { ID = 4, RegAddr = "D1", DataType = 42 })["ErrMsg"]);
             // A handler that fails inside answers an error and leaves the server free.
             Assert.False((bool)_server.Send("{\"ID\":300,\"SigInfoStr\":\"[{\"}")["Result"]);

@@ -632,12 +632,12 @@ namespace TelleTo.ProtocolLayer
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
-            long data;
-            if (!long.TryParse(value, out data))
+            UInt64 data;
+            if (!UInt64.TryParse(value, out data))
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
-            return BitConverter.GetBytes((UInt64)data);
+            return BitConverter.GetBytes(data);
         }
 
 

@@ -32,6 +32,17 @@ namespace TelleTo.ProtocolLayer
             {
                 return JsonConvert.SerializeObject(result);
             }
+            if (dataType.BitSize <= 8 && readCMD.Num > 0 && data.Length > readCMD.Num)
+            {
+                // 8位数据每个寄存器只取低字节
+                int width = data.Length / readCMD.Num;
+                var low = new byte[readCMD.Num];
+                for (int i = 0; i < low.Length; i++)
+                {
+                    low[i] = data[i * width];
+                }
+                data = low;
+            }
             string err;
             string[] val;
             result.Result = PLCTestCMDHandler.DataTypeHandler.ToStringVal(readCMD.DataType, data, out val, out err);

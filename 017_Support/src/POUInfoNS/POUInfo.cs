@@ -110,7 +110,7 @@ namespace Support.POUInfoNS
                             resultStr = item.GetErrorString();
                             if (!string.IsNullOrEmpty(resultStr))
                             {
-                                sb.AppendLine(string.Format("{0}.{1}:{2}", this.Name, item.BaseInfo.VarName, resultStr));
+                                sb.AppendLine(string.Format("{0}.{2}", this.Name, item.BaseInfo.VarName, resultStr));
                             }
                         }
                     }

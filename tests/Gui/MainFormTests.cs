@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using FM_Update.Common;
 using FM_Update.Data;
+using FM_Update.UpdateProgress.ServoUpdate;
 using FM_Update.WinForms;
 using PLCBootLoader;
 using Xunit;
@@ -63,6 +64,7 @@ namespace Tests.FMUpdate
             Appconfig.RemoteIP = "127.0.0.2";
             Appconfig.PLC_DownloadMode = (int)E_DownloadMode.User;
             Appconfig.IsServiceCommand = false;
+            Appconfig.ServoCPUCount = 3;
             Appconfig.SaveConfigToFile();
             Appconfig.File = "";
             Appconfig.LoadConfigFromFile();
@@ -84,6 +86,20 @@ namespace Tests.FMUpdate
                 Assert.Contains(UpdateNotify.UpdateSuccess, log.Text);
                 Assert.Equal(UpdateNotify.StartUpdate, start.Text);
                 Assert.Equal(sections[0].Data, FirmwareFiles.ReadImage(image)[0x2000]);
+                Assert.Equal(new[] { true, true, true }, ServoFile.DownLoadCpu);
+
+                // A PLC in another subnet: the local address is set once (netsh's stand-in), the
+                // check goes on with a pause, and the PLC back on this machine unlocks the start.
+                Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/netsh")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+                Appconfig.RemoteIP = "10.99.99.5";
+                PumpUntil(() => !start.Enabled);
+                var offline = Stopwatch.StartNew();
+                PumpUntil(() => offline.Elapsed.TotalSeconds > 2);
+                Assert.Single(log.Lines, l => l.Contains(UpdateNotify.StartSetIP));
+                Appconfig.RemoteIP = "127.0.0.1";
+                PumpUntil(() => start.Enabled);
+                Assert.Contains(UpdateNotify.EndSetIP, log.Text);
+                Appconfig.RemoteIP = "127.0.0.2";
 
                 device.Stop();
                 start.PerformClick();

@@ -29,12 +29,12 @@ namespace FM_Update.Common
         }
 
         /// <summary>
-        /// 本机是否已能直接到达 remoteIp（回环或同一网段）
+        /// 本机是否已能直接到达 remoteIp（回环、同一网段或已为它加过地址）
         /// </summary>
         public static bool IsReachable(string remoteIp)
         {
             IPAddress remote = IPAddress.Parse(remoteIp);
-            if (IPAddress.IsLoopback(remote))
+            if (IPAddress.IsLoopback(remote) || _addedIps.Any(a => SameSubnet(IPAddress.Parse(a), remote, IPAddress.Parse("255.255.255.0"))))
                 return true;
             return NetworkInterface.GetAllNetworkInterfaces()
                 .SelectMany(n => n.GetIPProperties().UnicastAddresses)

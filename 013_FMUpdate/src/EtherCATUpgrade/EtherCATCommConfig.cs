@@ -35,7 +35,7 @@ namespace FM_Update.EtherCATUpgrade
             {
                 ids = _stations.Text.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(ushort.Parse).ToArray();
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 MessageBox.Show("站号不正确", "提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;

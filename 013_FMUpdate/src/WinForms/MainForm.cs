@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net.NetworkInformation;
 using System.Text;
 using System.Threading;
@@ -135,6 +136,7 @@ namespace FM_Update.WinForms
             // text, which would fail form construction.
             _progressType = (E_ProgressType) Enum.Parse(typeof (E_ProgressType), Appconfig.Tool);
             _fmPath = Appconfig.File;
+            ServoFile.DownLoadCpu = Enumerable.Repeat(true, Appconfig.ServoCPUCount).ToArray();
             InitTxt();
             InitToolStrip();
             ShowStatusLabTxt();
@@ -1261,15 +1263,13 @@ namespace FM_Update.WinForms
                         ShowOnlineState();
                         UnlockBtnStart();
                     }
-                    // The 100 ms sleep is skipped when an exception occurs, so repeated failures
-                    // retry without a pause.
-                    Thread.Sleep(100);
                 }
                 catch (Exception)
                 {
                     _plcOnline = false;
                     ShowOnlineState();
                 }
+                Thread.Sleep(100);
             }
             ShowOnlineState();
         }

@@ -1,6 +1,7 @@
 // Stand-in for the update server. It serves a folder on 127.0.0.1:
 //   <root>/versions/<version>/...   the program's versions (version names like 20240301_3.8.0)
-//   <root>/client/<version>/...     the updater's own files (versions like 0.9.12)
+//   <root>/updater/<version>/client/...   the updater's own files (versions like 0.9.12); the
+//                                   updater takes a file's relative path from what follows "client/"
 //   <root>/notes.txt                the release notes
 // It computes names, MD5s and sizes itself. A request is one command line: VERSIONS, CLIENTS,
 // NOTES, or "FILES n" followed by n paths; each answer is framed as length (int64) and bytes.
@@ -78,7 +79,7 @@ namespace UpdateServer
                             SendXml(stream, List("versions", (name, files) => new AppVersionFileInfo { Name = name, Desc = Readme(name), UpgradeFileInfos = files }));
                             break;
                         case "CLIENTS":
-                            SendXml(stream, List("client", (name, files) => new ClientVersionFileInfo { Name = name, Desc = "", UpgradeFileInfos = files }));
+                            SendXml(stream, List("updater", (name, files) => new ClientVersionFileInfo { Name = name, Desc = "", UpgradeFileInfos = files }));
                             break;
                         case "NOTES":
                             string notes = Path.Combine(_root, "notes.txt");

@@ -18,9 +18,9 @@ namespace Tests.Updater
 
         /// <summary>
         /// Presses the focused button (space) of each new window of the process: the upgrade
-        /// prompt's Upgrade, then the result's OK.
+        /// prompt's Upgrade, then the result's OK; beforeFirst runs before the first press.
         /// </summary>
-        private static int RunAnswering(Process process)
+        private static int RunAnswering(Process process, Action beforeFirst = null)
         {
             string last = null;
             var clock = Stopwatch.StartNew();
@@ -32,6 +32,8 @@ namespace Tests.Updater
                 if (window != null && window != last)
                 {
                     Thread.Sleep(1000);
+                    if (last == null)
+                        beforeFirst?.Invoke();
                     Process.Start(new ProcessStartInfo("xdotool", "key --window " + window + " space") { UseShellExecute = false }).WaitForExit();
                     last = window;
                 }
@@ -49,12 +51,19 @@ namespace Tests.Updater
             Directory.CreateDirectory(updater);
             foreach (string file in new[] { "update.exe", "Peltaro.dll", "NLog.dll", "IWshRuntimeLibrary.dll", "libkernel32.so" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(updater, file));
-            Directory.CreateDirectory(Path.Combine(server, "client", "0.9.12"));
-            File.Copy(Path.Combine(updater, "update.exe"), Path.Combine(server, "client", "0.9.12", "update.exe"));
             int port = Tests.TelleTo.PLCTestServerFixture.FreeUdpPort();
             Write(Path.Combine(updater, "Config.xml"), "<upgrade><Tag></Tag><CallBackProgram>XDPPro</CallBackProgram><ServerAddress>127.0.0.1</ServerAddress>" +
-                "<Port>" + port + "</Port><VersionPrefix></VersionPrefix><FormDisplayText>PLC</FormDisplayText><ignoreUpgradeVersion>0</ignoreUpgradeVersion>" +
-                "<upgradeDoneDeleteOtherVersion>false</upgradeDoneDeleteOtherVersion></upgrade>");
+                "<Port>" + port + "</Port><VersionPrefix></VersionPrefix><FormDisplayText>PLC</FormDisplayText>" +
+                "<upgradeDoneDeleteOtherVersion>true</upgradeDoneDeleteOtherVersion></upgrade>");
+            // The server's updater is newer: one file changed, one new; a local file it lacks goes after Yes.
+            string client = Path.Combine(server, "updater", "0.9.13", "client");
+            Directory.CreateDirectory(client);
+            foreach (string file in Directory.GetFiles(updater))
+                File.Copy(file, Path.Combine(client, Path.GetFileName(file)));
+            Write(Path.Combine(updater, "changed.txt"), "old");
+            Write(Path.Combine(client, "changed.txt"), "new");
+            Write(Path.Combine(client, "added.txt"), "added");
+            Write(Path.Combine(updater, "extra.txt"), "extra");
             foreach (string version in new[] { Path.Combine(root, "3.7.4_20240101"), Path.Combine(server, "versions", "20240101_3.7.4") })
             {
                 Write(Path.Combine(version, "XDPPro.exe"), "exe");
@@ -73,17 +82,29 @@ namespace Tests.Updater
 
             var stand_in = new UpdateServer.UpdateServer(server, port);
             stand_in.Start();
+            var start = new ProcessStartInfo("mono", Path.Combine(updater, "update.exe")) { UseShellExecute = false, WorkingDirectory = updater };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["HOME"] = dir;
             try
             {
-                var start = new ProcessStartInfo("mono", Path.Combine(updater, "update.exe")) { UseShellExecute = false, WorkingDirectory = updater };
-                start.EnvironmentVariables["MONO_IOMAP"] = "all";
-                start.EnvironmentVariables["HOME"] = dir;
                 Assert.Equal(0, RunAnswering(Process.Start(start)));
+                // A file deleted on the server while the prompt is open: the download fails and
+                // leaves no temporary folder.
+                Directory.Delete(Path.Combine(server, "updater"), true);
+                Write(Path.Combine(server, "versions", "20240401_3.9.0", "XDPPro.exe"), "exe 3.9.0");
+                Assert.Equal(3, RunAnswering(Process.Start(start), () => File.Delete(Path.Combine(server, "versions", "20240401_3.9.0", "XDPPro.exe"))));
+                Assert.Empty(Directory.GetDirectories(updater).Where(d => Guid.TryParse(Path.GetFileName(d), out _)));
             }
             finally
             {
                 stand_in.Stop();
             }
+
+            Assert.Equal("new", File.ReadAllText(Path.Combine(updater, "changed.txt")));
+            Assert.Equal("added", File.ReadAllText(Path.Combine(updater, "added.txt")));
+            Assert.False(File.Exists(Path.Combine(updater, "extra.txt")));
+            Assert.True(File.Exists(Path.Combine(updater, "Config.xml")));
+            Assert.False(Directory.Exists(Path.Combine(root, "3.7.4_20240101")));
 
             string upgraded = Path.Combine(root, "3.8.0_20240301");
             // The readme is written anew from the version's description after the check.

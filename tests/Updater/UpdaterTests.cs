@@ -206,6 +206,14 @@ namespace Tests.Updater
             Assert.True(GetLocalInfo.SetDefaultRunVersion("20240301_3.8.0"));
             using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"xdp\Shell\Open\Command"))
                 Assert.Equal("\"" + next + "\\XDPPro.exe\" \"%1\"", key.GetValue(""));
+
+            // The chosen version's program is started.
+            File.WriteAllText(next + Sep + "XDPPro.exe", "#!/bin/sh\ntouch '" + next + Sep + "started'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + next + Sep + "XDPPro.exe").WaitForExit();
+            Assert.True(frmVersions.startProgram("3.8.0_20240301"));
+            for (int wait = 0; wait < 50 && !File.Exists(next + Sep + "started"); wait++)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(File.Exists(next + Sep + "started"));
         }
     }
 }

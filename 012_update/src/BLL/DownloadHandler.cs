@@ -388,6 +388,7 @@ namespace update.BLL
                     GlobalVariable.downLoadClientFailed = true;
                     fileNotifyEvent?.Invoke(FileOperateStatus.fileDownloadFailure, parametre);
                     NLogHelper.logger.Error("buckDownloadFiles path outside tmp directory: " + fileName);
+                    delDirectoryFiles();
                     return;
                 }
                 FileHelper.judgeDirectoryIsExist(downloadFileSavePath);
@@ -396,15 +397,17 @@ namespace update.BLL
                 // downloadList order, matching the sender.
                 writeFilestream(downloadFileSavePath, sokClient);
 
-                //写文件过程中取消下载，直接返回
+                //写文件过程中取消下载，删除临时目录后返回
                 if (downloadCancel)
                 {
+                    delDirectoryFiles();
                     return;
                 }
 
-                //写文件过程中下载失败，直接返回
+                //写文件过程中下载失败，删除临时目录后返回
                 if (downloadError)
                 {
+                    delDirectoryFiles();
                     return;
                 }
                 // fileIndex is read by the progress thread, so it counts the file now being
@@ -570,7 +573,7 @@ namespace update.BLL
                     string localVersions = string.Empty;
                     foreach(LocalVersion lv in GlobalVariable.localVersionNames)
                     {
-                        string tempstr= CommCall.GetVersionName2(lv.Name.Replace("_", " "));
+                        string tempstr= CommCall.GetVersionName(lv.Name).Replace(" ", "_").ToLower();
                         localStr.Add(tempstr);
 
                         if (localVersions.Equals(string.Empty))
@@ -593,8 +596,7 @@ namespace update.BLL
                     for (int i = 0; i < subdirs.Length; i++)
                     {
                         DirectoryInfo subdir = new DirectoryInfo(subdirs[i]);
-                        // Folder names are lowercased before comparison, so this only matches when
-                        // GetVersionName2 returns lowercase names.
+                        // Folder names and the version folder names are compared lowercased.
                         if (localStr.Find (t => t.Equals(subdir.Name.ToLower()))!=null)
                         {
                             if (!FileHelper.delDirectoryFiles(subdir.FullName))

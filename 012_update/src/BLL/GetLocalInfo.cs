@@ -343,6 +343,11 @@ namespace update.BLL
             }
             catch
             {
+                // 还没有当前版本时没有 OEM 文件
+                if (GlobalVariable.appCVersion == null)
+                {
+                    return null;
+                }
                 filePath = GlobalVariable.appParentPath + CommCall.GetVersionName(GlobalVariable.appCVersion).Replace(" ", "_") + @"\Serial\" + FilePathConfig.OemInfo;
                 NLogHelper.logger.Debug("GetCurrentOEMFile:" + filePath);
                 return filePath;

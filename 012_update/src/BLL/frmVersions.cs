@@ -87,7 +87,7 @@ namespace update.BLL
             try
             {
                 GlobalVariable.appCVersion = version;
-                Process.Start(GlobalVariable.appParentPath + version + "\\" + GlobalVariable.clientUpgradeConfig.CallBackProgram);
+                Process.Start(GlobalVariable.appParentPath + version + "\\" + GlobalVariable.clientUpgradeConfig.CallBackProgram + ".exe");
 
                 return true;
             }

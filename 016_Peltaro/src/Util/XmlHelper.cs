@@ -23,7 +23,7 @@ namespace Peltaro.Util
         }
 
         /// <summary>
-        /// 节点的文本；文件或节点不存在时为 null
+        /// 节点的文本；文件不存在时为 null，节点不存在时为空串
         /// </summary>
         public static string ReadNodeVal(string file, string xpath)
         {
@@ -31,7 +31,7 @@ namespace Peltaro.Util
                 return null;
             var doc = new XmlDocument();
             doc.Load(file);
-            return doc.SelectSingleNode(xpath)?.InnerText;
+            return doc.SelectSingleNode(xpath)?.InnerText ?? "";
         }
 
         /// <summary>

@@ -126,6 +126,9 @@ namespace update
                 tVersion = newest
             };
             new RequestUpgrade().compareAppVersionFileInfo(parametre);
+            // A version that only drops files leaves both lists null: nothing to download or place.
+            parametre.downloadList = parametre.downloadList ?? new List<OperateFileInfo>();
+            parametre.compDiffFileInfos = parametre.compDiffFileInfos ?? new List<OperateFileInfo>();
             var handler = new DownloadHandler(parametre);
             var done = new ManualResetEvent(false);
             FileOperateStatus result = FileOperateStatus.none;
@@ -165,7 +168,7 @@ namespace update
             {
                 try
                 {
-                    using (Socket socket = request.RequestFiles(parametre.downloadList ?? new List<OperateFileInfo>()))
+                    using (Socket socket = request.RequestFiles(parametre.downloadList))
                     {
                         handler.buckDownloadFiles(socket);
                         done.WaitOne();

@@ -43,18 +43,24 @@ namespace Tests.Updater
             return process.ExitCode;
         }
 
-        [Fact]
-        public void DifferenceUpgradeThroughTheCheckRun()
+        /// <summary>The updater and its settings in root/update, pointed at the stand-in's port.</summary>
+        private static string Install(string root, int port, string setting)
         {
-            string dir = TestDir.Make(), root = Path.Combine(dir, "root"), server = Path.Combine(dir, "server");
             string updater = Path.Combine(root, "update");
             Directory.CreateDirectory(updater);
             foreach (string file in new[] { "update.exe", "Peltaro.dll", "NLog.dll", "IWshRuntimeLibrary.dll", "libkernel32.so" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(updater, file));
-            int port = Tests.TelleTo.PLCTestServerFixture.FreeUdpPort();
             Write(Path.Combine(updater, "Config.xml"), "<upgrade><Tag></Tag><CallBackProgram>XDPPro</CallBackProgram><ServerAddress>127.0.0.1</ServerAddress>" +
-                "<Port>" + port + "</Port><VersionPrefix></VersionPrefix><FormDisplayText>PLC</FormDisplayText>" +
-                "<upgradeDoneDeleteOtherVersion>true</upgradeDoneDeleteOtherVersion></upgrade>");
+                "<Port>" + port + "</Port><VersionPrefix></VersionPrefix><FormDisplayText>PLC</FormDisplayText>" + setting + "</upgrade>");
+            return updater;
+        }
+
+        [Fact]
+        public void DifferenceUpgradeThroughTheCheckRun()
+        {
+            string dir = TestDir.Make(), root = Path.Combine(dir, "root"), server = Path.Combine(dir, "server");
+            int port = Tests.TelleTo.PLCTestServerFixture.FreeUdpPort();
+            string updater = Install(root, port, "<upgradeDoneDeleteOtherVersion>true</upgradeDoneDeleteOtherVersion>");
             // The server's updater is newer: one file changed, one new; a local file it lacks goes after Yes.
             string client = Path.Combine(server, "updater", "0.9.13", "client");
             Directory.CreateDirectory(client);
@@ -113,6 +119,47 @@ namespace Tests.Updater
                 Assert.Equal(FileHelper.GetMD5HashFromFile(file), FileHelper.GetMD5HashFromFile(upgraded + file.Substring(target.Length)));
             Assert.False(File.Exists(Path.Combine(upgraded, "gone.txt")));
             Assert.Equal("new", File.ReadAllText(Path.Combine(upgraded, "lib", "changed.dll")));
+
+            // A version that only drops files: the rest is copied from the installed one, which stays.
+            root = Path.Combine(dir, "root2");
+            server = Path.Combine(dir, "server2");
+            port = Tests.TelleTo.PLCTestServerFixture.FreeUdpPort();
+            start = new ProcessStartInfo("mono", Path.Combine(Install(root, port, ""), "update.exe")) { UseShellExecute = false, WorkingDirectory = Path.Combine(root, "update") };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["HOME"] = dir;
+            string installed = Path.Combine(root, "3.7.4_20240101");
+            target = Path.Combine(server, "versions", "20240301_3.8.0");
+            foreach (string version in new[] { installed, Path.Combine(server, "versions", "20240101_3.7.4"), target })
+            {
+                Write(Path.Combine(version, "XDPPro.exe"), "#!/bin/sh\ntouch \"$(dirname \"$0\")/started\"\n");
+                Process.Start("chmod", "+x " + Path.Combine(version, "XDPPro.exe")).WaitForExit();
+                Write(Path.Combine(version, "lib", "kept.dll"), "kept");
+                if (version != target)
+                {
+                    Write(Path.Combine(version, "same.txt"), "same");
+                    Write(Path.Combine(version, "docs", "manual.txt"), "manual");
+                }
+            }
+            stand_in = new UpdateServer.UpdateServer(server, port);
+            stand_in.Start();
+            try
+            {
+                Assert.Equal(0, RunAnswering(Process.Start(start)));
+            }
+            finally
+            {
+                stand_in.Stop();
+            }
+            upgraded = Path.Combine(root, "3.8.0_20240301");
+            for (int wait = 0; wait < 50 && !File.Exists(Path.Combine(upgraded, "started")); wait++)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(Path.Combine(upgraded, "started")));
+            Assert.Equal(new[] { "XDPPro.exe", Path.Combine("lib", "kept.dll") }, Directory.GetFiles(upgraded, "*", SearchOption.AllDirectories)
+                .Select(f => f.Substring(upgraded.Length + 1)).Where(f => f != "started" && f != "readme.txt").OrderBy(f => f, StringComparer.Ordinal));
+            foreach (string file in Directory.GetFiles(target, "*", SearchOption.AllDirectories))
+                Assert.Equal(File.ReadAllText(file), File.ReadAllText(upgraded + file.Substring(target.Length)));
+            Assert.Equal(4, Directory.GetFiles(installed, "*", SearchOption.AllDirectories).Length);
+            Assert.Equal("manual", File.ReadAllText(Path.Combine(installed, "docs", "manual.txt")));
         }
     }
 }

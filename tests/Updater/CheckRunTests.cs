@@ -43,8 +43,8 @@ namespace Tests.Updater
             return process.ExitCode;
         }
 
-        /// <summary>The updater and its settings in root/update, pointed at the stand-in's port.</summary>
-        private static string Install(string root, int port, string setting)
+        /// <summary>The updater and its settings in root/update, pointed at the stand-in's port; how to start it.</summary>
+        private static ProcessStartInfo Install(string dir, string root, int port, string setting)
         {
             string updater = Path.Combine(root, "update");
             Directory.CreateDirectory(updater);
@@ -52,7 +52,10 @@ namespace Tests.Updater
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(updater, file));
             Write(Path.Combine(updater, "Config.xml"), "<upgrade><Tag></Tag><CallBackProgram>XDPPro</CallBackProgram><ServerAddress>127.0.0.1</ServerAddress>" +
                 "<Port>" + port + "</Port><VersionPrefix></VersionPrefix><FormDisplayText>PLC</FormDisplayText>" + setting + "</upgrade>");
-            return updater;
+            var start = new ProcessStartInfo("mono", Path.Combine(updater, "update.exe")) { UseShellExecute = false, WorkingDirectory = updater };
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["HOME"] = dir;
+            return start;
         }
 
         [Fact]
@@ -60,7 +63,8 @@ namespace Tests.Updater
         {
             string dir = TestDir.Make(), root = Path.Combine(dir, "root"), server = Path.Combine(dir, "server");
             int port = Tests.TelleTo.PLCTestServerFixture.FreeUdpPort();
-            string updater = Install(root, port, "<upgradeDoneDeleteOtherVersion>true</upgradeDoneDeleteOtherVersion>");
+            ProcessStartInfo start = Install(dir, root, port, "<upgradeDoneDeleteOtherVersion>true</upgradeDoneDeleteOtherVersion>");
+            string updater = start.WorkingDirectory;
             // The server's updater is newer: one file changed, one new; a local file it lacks goes after Yes.
             string client = Path.Combine(server, "updater", "0.9.13", "client");
             Directory.CreateDirectory(client);
@@ -88,9 +92,6 @@ namespace Tests.Updater
 
             var stand_in = new UpdateServer.UpdateServer(server, port);
             stand_in.Start();
-            var start = new ProcessStartInfo("mono", Path.Combine(updater, "update.exe")) { UseShellExecute = false, WorkingDirectory = updater };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["HOME"] = dir;
             try
             {
                 Assert.Equal(0, RunAnswering(Process.Start(start)));
@@ -124,9 +125,7 @@ namespace Tests.Updater
             root = Path.Combine(dir, "root2");
             server = Path.Combine(dir, "server2");
             port = Tests.TelleTo.PLCTestServerFixture.FreeUdpPort();
-            start = new ProcessStartInfo("mono", Path.Combine(Install(root, port, ""), "update.exe")) { UseShellExecute = false, WorkingDirectory = Path.Combine(root, "update") };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            start.EnvironmentVariables["HOME"] = dir;
+            start = Install(dir, root, port, "");
             string installed = Path.Combine(root, "3.7.4_20240101");
             target = Path.Combine(server, "versions", "20240301_3.8.0");
             foreach (string version in new[] { installed, Path.Combine(server, "versions", "20240101_3.7.4"), target })

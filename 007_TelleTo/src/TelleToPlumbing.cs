@@ -109,10 +109,7 @@ namespace TelleTo
                     e = pendingCommands;
                 }
                 ProcessCommand(e);
-                lock (syncRoot)
-                {
-                    pendingCommands = null;
-                }
+                FreeSlot(e);
             }
         }
 
@@ -151,7 +148,21 @@ namespace TelleTo
             {
                 answer = ex.Message;
             }
+            FreeSlot(e);
             connection.SendResponse(CMDType.Result, e.RequestId, sendHandlers[e.Type](answer, e.Param, value), e.Sender);
+        }
+
+        /// <summary>
+        /// Frees the slot before the reply goes out, so the next command is not answered IsBusy;
+        /// a newer command accepted in the meantime keeps its slot.
+        /// </summary>
+        private void FreeSlot(CommandEventArgs e)
+        {
+            lock (syncRoot)
+            {
+                if (pendingCommands == e)
+                    pendingCommands = null;
+            }
         }
 
         private static ImplementResult Reply(string answer, DLParams param, int value)

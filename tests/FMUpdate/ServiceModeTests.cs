@@ -57,9 +57,14 @@ namespace Tests.FMUpdate
                     Assert.Equal("Success", (string)upgraded["ResultType"]);
                     Assert.Equal(sections[0].Data, FirmwareFiles.ReadImage(image)[0x2000]);
 
-                    JObject refused = Send(2, "OpenProject", new { ProjectPath = sys });
-                    Assert.Equal("Error", (string)refused["ResultType"]);
-                    Assert.Equal(new NotSupportedException().Message, (string)refused["ErrDescription"]);
+                    // Each command goes out as soon as the one before is answered: none may find the slot still
+                    // taken. The window is a few microseconds wide, so it takes many commands to hit it.
+                    for (int id = 100; id < 10100; id++)
+                    {
+                        JObject refused = Send(id, "OpenProject", new { ProjectPath = sys });
+                        Assert.Equal("Error", (string)refused["ResultType"]);
+                        Assert.Equal(new NotSupportedException().Message, (string)refused["ErrDescription"]);
+                    }
                     Assert.Equal("UnknownCMD", (string)Send(9, "RunPLC", new { })["ResultType"]);
                 }
                 finally

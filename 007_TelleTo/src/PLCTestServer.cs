@@ -51,6 +51,7 @@ namespace TelleTo
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

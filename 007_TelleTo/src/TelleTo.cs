@@ -109,6 +109,7 @@ namespace TelleTo
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -118,7 +119,7 @@ namespace TelleTo
             if (connection != null)
             {
                 CommunicationLayer.CmdSignal.TransCMDHandle -= OnCommand;
-                connection.Run();
+                connection.Close();
             }
         }
 
@@ -128,8 +129,7 @@ namespace TelleTo
             try
             {
                 connection.Connect(ip, port);
-                // Release past the maximum count of one throws SemaphoreFullException, which the
-                // catch hides.
+                // Frees the worker, which waits from Init on.
                 startSignal.Release();
             }
             catch (Exception)

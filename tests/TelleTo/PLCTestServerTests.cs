@@ -151,6 +151,14 @@ namespace Tests.TelleTo
         }
 
         [Fact]
+        public void ServersReportAnAddressTheyCannotBind()
+        {
+            Assert.Throws<FormatException>(() => PLCTestServer.GetInstance().Init(_server.Host, "localhost", _server.Port));
+            Assert.Throws<FormatException>(() => global::TelleTo.TelleTo.GetInstance().Init(null, "localhost", _server.Port));
+            Assert.True((bool)_server.Send(new { ID = 4, RegAddr = "D1", DataType = 3 })["Result"]);
+        }
+
+        [Fact]
         public void UnknownBadAndBusyCommandsAreAnswered()
         {
             Assert.Equal("UnknownCMD", (string)_server.Send(new { ID = 999 })["ErrMsg"]);
@@ -162,6 +170,9 @@ namespace Tests.TelleTo
             Assert.Equal("UnsupprotDataType", (string)_server.Send(new { ID = 4, RegAddr = "D1", DataType = 42 })["ErrMsg"]);
             // A handler that fails inside answers an error and leaves the server free.
             Assert.False((bool)_server.Send("{\"ID\":300,\"SigInfoStr\":\"[{\"}")["Result"]);
+            JObject badTypes = _server.Send("{\"ID\":302,\"TypeInfoStr\":\"[{\"}");
+            Assert.False((bool)badTypes["Result"]);
+            Assert.StartsWith("Unexpected end", (string)badTypes["ErrMsg"]);
             Assert.True((bool)_server.Send(new { ID = 4, RegAddr = "D1", DataType = 3 })["Result"]);
 
             _server.Host.CallDelayMs = 2000;

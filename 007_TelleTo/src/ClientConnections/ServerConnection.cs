@@ -7,7 +7,7 @@ using System.Text;
 namespace ClientConnections
 {
     /// <summary>
-    /// Wraps one socket client for sending responses and starting the listener.
+    /// Wraps one socket client: sends responses, tells the sender the tool is ready, and closes.
     /// </summary>
     internal class ServerConnection
     {
@@ -24,7 +24,7 @@ namespace ClientConnections
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void Run()
+        public void Close()
         {
             socketClient.Close();
         }

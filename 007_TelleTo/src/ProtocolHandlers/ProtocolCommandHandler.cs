@@ -29,9 +29,9 @@ namespace ProtocolHandlers
                 Log.WriteLine(string.Format("收到初始化类型系统信息命令：{0}", jsonStr));
                 return BuildResponse(CMDType, server.LoadTypeSystemInfo(jsonStr));
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return null;
+                return BuildResponse(CMDType, e.Message);
             }
         }
     }

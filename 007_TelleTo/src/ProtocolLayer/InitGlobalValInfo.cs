@@ -35,7 +35,7 @@ namespace TelleTo.ProtocolLayer
                 Log.WriteLine("开始解析初始化全局变量命令！");
                 InitGlobalValInfoCMD initGlobalValInfoCMD = JsonConvert.DeserializeObject<InitGlobalValInfoCMD>(jsonStr);
                 // Deserializing the text "null" yields null, so this line throws and the catch
-                // returns null.
+                // answers the error.
                 Log.WriteLine("解析初始化全局变量命令成功！" + initGlobalValInfoCMD.GVLStr);
                 Log.WriteLine("开始初始化全局变量命令！");
                 return BuildResponse(CMDType, server.InitGlobalVariables(initGlobalValInfoCMD.GVLStr));
@@ -43,7 +43,7 @@ namespace TelleTo.ProtocolLayer
             catch (Exception e)
             {
                 Log.WriteLine("ExceptioninitGlobalValInfo: " + e);
-                return null;
+                return BuildResponse(CMDType, e.Message);
             }
         }
     }

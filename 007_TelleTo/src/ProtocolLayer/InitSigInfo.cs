@@ -34,15 +34,15 @@ namespace TelleTo.ProtocolLayer
             {
                 Log.WriteLine("开始解析初始化输入输出信号命令！");
                 // A JSON body of "null" gives a null object, which fails on the next line and
-                // returns null.
+                // answers the error.
                 InitSigInfoCMD initSigInfoCMD = JsonConvert.DeserializeObject<InitSigInfoCMD>(jsonStr);
                 Log.WriteLine("解析初始化信号命令成功！" + initSigInfoCMD.SigInfoStr);
                 Log.WriteLine("开始初始化信号命令！");
                 return BuildResponse(CMDType, server.InitSignals(initSigInfoCMD.SigInfoStr));
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return null;
+                return BuildResponse(CMDType, e.Message);
             }
         }
     }

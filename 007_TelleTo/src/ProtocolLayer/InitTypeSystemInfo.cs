@@ -40,7 +40,7 @@ namespace TelleTo.ProtocolLayer
             catch (Exception e)
             {
                 Log.WriteLine("InitTypeSystemInfoCMD: " + e);
-                return null;
+                return BuildResponse(CMDType, e.Message);
             }
         }
     }

@@ -358,8 +358,8 @@ namespace TelleTo.ProtocolLayer
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
-            long data;
-            if (!long.TryParse(value, out data))
+            Int16 data;
+            if (!Int16.TryParse(value, out data))
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
@@ -403,8 +403,8 @@ namespace TelleTo.ProtocolLayer
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
-            long data;
-            if (! long.TryParse(value, out data))
+            Int32 data;
+            if (!Int32.TryParse(value, out data))
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
@@ -540,8 +540,8 @@ namespace TelleTo.ProtocolLayer
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
-            long data;
-            if (!long.TryParse(value, out data))
+            UInt16 data;
+            if (!UInt16.TryParse(value, out data))
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
@@ -586,8 +586,8 @@ namespace TelleTo.ProtocolLayer
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }
-            long data;
-            if (!long.TryParse(value, out data))
+            UInt32 data;
+            if (!UInt32.TryParse(value, out data))
             {
                 throw new BaseDataTypesException(BaseDataTypesErrEnum.UnsupportValue);
             }

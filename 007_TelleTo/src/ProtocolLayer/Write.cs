@@ -30,6 +30,10 @@ namespace TelleTo.ProtocolLayer
             {
                 byte[] predata;
                 errMsg = server.ReadArray(writeCMD.RegAddr, 1, out predata);
+                if (errMsg != "")
+                {
+                    return JsonConvert.SerializeObject(PLCTestCMDHandler.GetResultString(errMsg));
+                }
                 predata[0] = data[0];
                 data = predata;
             }

@@ -28,6 +28,10 @@ namespace TelleTo.ProtocolLayer
             {
                 // 8位数据只改每个寄存器的低字节，高字节保持当前值
                 errMsg = server.ReadArray(writeCMD.RegAddr, writeCMD.Value.Length, out current);
+                if (errMsg != "")
+                {
+                    return JsonConvert.SerializeObject(PLCTestCMDHandler.GetResultString(errMsg));
+                }
             }
             for (int i = 0; i < writeCMD.Value.Length; i++)
             {

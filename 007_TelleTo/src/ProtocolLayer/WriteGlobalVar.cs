@@ -60,6 +60,10 @@ namespace TelleTo.ProtocolLayer
                 // 修改低位/高位，需要读的情况。
                 byte[] currValue;
                 result = server.ReadArray(info.GetRegName(), 1, out currValue);
+                if (result != "")
+                {
+                    return JsonConvert.SerializeObject(PLCTestCMDHandler.GetResultString(result));
+                }
                 if (info.LowHigh == null || info.LowHigh == "L")
                 {
                     currValue[0] = writeData[0];

@@ -106,11 +106,9 @@ namespace EipAdpater.Crtl
         System.Windows.Forms.MessageBox.Show(ErrorMsgCtrl.GetMessage(ErrorCodes.ErrorCode.InvalidDataType));
         return false;
       }
-      // Any non-empty text shorter than 6 characters is reported as a byte count error, and this
-      // check runs before the switch, so "INT", "DINT", "REAL" and "BOOL" (all under 6 characters)
-      // end here and never reach their cases. Only empty text or text of 6 or more characters
-      // reaches the switch.
-      if (str.Length > 0 && str.Length < 6)
+      // Text of 6 or more characters, longer than any type name, is reported as a byte count
+      // error; shorter text goes on to the switch.
+      if (str.Length >= 6)
       {
         size = (uint)ushort.MaxValue;
         typeCode = (byte)0;

@@ -126,7 +126,7 @@ namespace update
                 tVersion = newest
             };
             new RequestUpgrade().compareAppVersionFileInfo(parametre);
-            // A version that only drops files leaves both lists null: nothing to download or place.
+            // A version without a file list leaves both lists null: nothing to download or place.
             parametre.downloadList = parametre.downloadList ?? new List<OperateFileInfo>();
             parametre.compDiffFileInfos = parametre.compDiffFileInfos ?? new List<OperateFileInfo>();
             var handler = new DownloadHandler(parametre);

@@ -174,6 +174,14 @@ namespace Tests.Updater
                 .Select(f => new UpgradeFileInfo { Path = "/srv/" + target + f.Path.Substring(f.Path.IndexOf("3.7.4_20240101") + 14), MD5 = f.MD5, Size = f.Size }).ToList();
             new RequestUpgrade().verifyVersionFiles(diff);
             Assert.Equal(FileCompareStatusEnum.FileCompareSucceed, diff.fileCompareStatus);
+
+            // A version that only drops a file is a difference too.
+            GlobalVariable.tVersions[0].UpgradeFileInfos.RemoveAll(f => f.Path.EndsWith("gone.txt"));
+            var dropOnly = new Parametre { operateVersionType = 2, sVersion = "20240101_3.7.4", tVersion = target, sVersionPath = _root + "20240101_3.7.4" };
+            new RequestUpgrade().compareAppVersionFileInfo(dropOnly);
+            Assert.Equal(FileCompareStatus.fileDelete, dropOnly.fileCompareStatus);
+            Assert.Empty(dropOnly.downloadList);
+            Assert.Single(dropOnly.delList, f => f.remotePath.EndsWith("gone.txt"));
         }
 
         [Fact]

@@ -469,22 +469,21 @@ namespace update.BLL
             downlaodStartTime = (DateTime.Now.Ticks - dtFrom.Ticks) / 10000;
             while (!downloadError && !downloadCancel)
             {
-                // downloadLength is cumulative, so each rate sample is total bytes over the last
-                // interval, not bytes per interval. For example, 300000 bytes over 1000 ms reports
-                // 300 B/ms even if most arrived earlier.
-                rateLength = socketHelper.downloadLength;
-                if (rateLength > 0)
+                // downloadLength is cumulative; rateLength keeps it from the last sample, so each
+                // rate is the bytes of the last interval over that interval.
+                int received = socketHelper.downloadLength;
+                if (received > 0)
                 {
                     downloadEndTime = (DateTime.Now.Ticks - dtFrom.Ticks) / 10000;
                     downloadTS = downloadEndTime - downlaodStartTime;
 
                     if (downloadTS > 0)
                     {
-                        downloadRateEvent?.Invoke(rateLength / (float)downloadTS);//以此调整的单位为B/ms
+                        downloadRateEvent?.Invoke((received - rateLength) / (float)downloadTS);//以此调整的单位为B/ms
                     }
 
                     downlaodStartTime = (DateTime.Now.Ticks - dtFrom.Ticks) / 10000;
-                    rateLength = 0;
+                    rateLength = received;
                 }
                 // Checked after sampling so one last rate is reported when the download ends.
                 if (downloadFinished)

@@ -465,7 +465,7 @@ namespace update.BLL
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message.ToString(), "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                NLogHelper.logger.Info("SetDefaultRunVersion catch：", ex.ToString());
+                NLogHelper.logger.Info("SetDefaultRunVersion catch：" + ex.ToString());
                 return false;
             }
         }
@@ -498,7 +498,7 @@ namespace update.BLL
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message.ToString(), "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                NLogHelper.logger.Info("SetDefaultRunVersion catch：", ex.ToString());
+                NLogHelper.logger.Info("SetDefaultRunVersion catch：" + ex.ToString());
                 return false;
             }
         }

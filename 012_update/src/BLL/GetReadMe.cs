@@ -128,9 +128,11 @@ namespace update.BLL
 							tempTag = tempLine.Substring(index).Split(new string[] { "<Tag>" }, StringSplitOptions.None)[1];
 							tempLine = tempLine.Substring(0, index);
 							tempLine = CommCall.GetVersionName2(tempLine);
-							// Dictionary.Add throws on a repeated version key, and the outer catch
-							// then returns null for the whole file.
-							tags.Add(tempLine, tempTag);
+							// A repeated version keeps its first tag.
+							if (!tags.ContainsKey(tempLine))
+							{
+								tags.Add(tempLine, tempTag);
+							}
 						}
 						// A header line is either exactly eight digits or a line of 14 or more
 						// characters accepted by CommCall.isFilter; it starts a new section.

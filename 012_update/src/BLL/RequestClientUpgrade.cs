@@ -594,8 +594,10 @@ namespace update.BLL
 
 
 
-                // If either file is not found these lines throw NullReferenceException, which is
-                // not caught here.
+                if (remoteFileInfoNew == null || fileInfoLocal == null)
+                {
+                    return false;
+                }
                 NLogHelper.logger.Trace("compareBetweenVersion remoteFile.Path" + remoteFileInfoNew.Path);
 
                 NLogHelper.logger.Trace("compareBetweenVersion remoteFile.MD5" + remoteFileInfoNew.MD5);

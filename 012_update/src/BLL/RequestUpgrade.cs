@@ -136,7 +136,7 @@ namespace update.BLL
                 }
             }
 
-            if (compDiffFileInfos.Count > 0)
+            if (compDiffFileInfos.Count > 0 || delFileInfos.Count > 0)
             {
                 parametre.compDiffFileInfos = compDiffFileInfos;
                 parametre.downloadList = downloadFileInfos;
@@ -182,7 +182,7 @@ namespace update.BLL
                     {
                         Parametre parametre = new Parametre
                         {
-                            operateVersionType = 1,
+                            operateVersionType = 2,
                             tVersion = item.Name,
                             sVersion = item.Name,
                             sVersionPath = GlobalVariable.appParentPath + item.Name,

@@ -65,8 +65,8 @@ namespace update.BLL
 
                     IWshRuntimeLibrary.WshShortcut shortcut = (IWshRuntimeLibrary.WshShortcut)shell.CreateShortcut(filePath);
 
-                    // Target is "update" in the app folder, started with --ui.
-                    shortcut.TargetPath = path + "\\update"; //目标exe存放路径
+                    // Target is update.exe in the app folder, started with --ui.
+                    shortcut.TargetPath = path + "\\update.exe"; //目标exe存放路径
 
                     shortcut.Arguments = "--ui";
 
@@ -302,11 +302,11 @@ namespace update.BLL
 
 
 
-                if (File.Exists(filePath))
+                if (isSaveIco && File.Exists(filePath))
 
                 {
 
-                    // The fixed-name shortcut is always replaced so it points at the given version
+                    // The fixed-name shortcut is replaced so it points at the given version
                     // folder.
                     File.Delete(filePath);
 
@@ -330,8 +330,7 @@ namespace update.BLL
 
                     IWshRuntimeLibrary.WshShortcut shortcut = (IWshRuntimeLibrary.WshShortcut)shell.CreateShortcut(filePath);
 
-                    // The target has no ".exe" suffix, while IconLocation below does.
-                    shortcut.TargetPath = path + "\\" + GlobalVariable.clientUpgradeConfig.CallBackProgram; //目标exe存放路径                
+                    shortcut.TargetPath = path + "\\" + GlobalVariable.clientUpgradeConfig.CallBackProgram + ".exe"; //目标exe存放路径                
 
                     shortcut.Arguments = "";
 

@@ -191,7 +191,7 @@ namespace update.BLL
             Process[] process = Process.GetProcesses();
             foreach (Process item in process)
             {
-                if (item.ProcessName.Contains(processName))
+                if (item.ProcessName.Equals(processName, StringComparison.OrdinalIgnoreCase))
                 {
                     item.Kill();
                 }
@@ -236,7 +236,7 @@ namespace update.BLL
         /// <returns></returns>
         public static bool judgeIsUpgradeTip(string srvMaxVersion)
         {
-            if (ignoreVersionReadXML().CompareTo(srvMaxVersion) < 0)
+            if (VersionNameComparer.Compare(ignoreVersionReadXML(), srvMaxVersion) > 0)
             {
                 return true;
             }

@@ -43,6 +43,13 @@ namespace Tests.Peltaro
 
             string newDir = Path.Combine(root, "V2.0_XDPPro");
             Assert.Equal(new[] { "same.txt" }, Directory.GetFiles(newDir).Select(Path.GetFileName).ToArray());
+
+            // A subfolder whose files cannot be copied (its name is taken by a file) fails the whole copy.
+            Directory.CreateDirectory(Path.Combine(oldDir, "sub"));
+            File.WriteAllText(Path.Combine(oldDir, "sub", "inner.txt"), "inner");
+            File.WriteAllText(Path.Combine(newDir, "sub"), "file");
+            svrFiles.Add(sep + "sub" + sep + "inner.txt");
+            Assert.False(FileHelper.CopyOldToNew(root + "XDPPro_V1.0", root + "XDPPro_V2.0", delList, "XDPPro_V1.0", "XDPPro_V2.0", changed, svrFiles));
         }
     }
 }

@@ -174,9 +174,8 @@ namespace Peltaro.Util
             try
             {
                 string[] files = GetFileNames(directoryPath, searchPattern, isSearchChild);
-                // GetFileNames returns null for a missing folder, so this line then throws. The
-                // catch below rethrows it as a plain Exception that keeps only the message.
-                if (files.Length == 0) return false;
+                // GetFileNames returns null for a missing folder, which holds no file.
+                if (files == null || files.Length == 0) return false;
                 else return true;
             }
             catch (Exception ex)
@@ -747,9 +746,11 @@ namespace Peltaro.Util
                                 Directory.CreateDirectory(dir);
                             }
                             // A subfolder is created in the target even when every file inside it
-                            // is skipped. Any error in a nested call is swallowed there and does
-                            // not reach this level.
-                            CopyFile(file.FullName, dir, delList, sVersion, tVersion);
+                            // is skipped. A failure in a nested call fails this level too.
+                            if (!CopyFile(file.FullName, dir, delList, sVersion, tVersion))
+                            {
+                                return false;
+                            }
                         }
                     }
                 }
@@ -889,9 +890,11 @@ namespace Peltaro.Util
                 foreach (var subDir in sourceSubDir)
                 {
                     // Recursion passes the unconverted paths, and each level converts them again.
-                    // A failure in a subfolder returns false only for that subfolder and is not
-                    // passed upward.
-                    CopyOldToNew(sourcePath + "\\" + Path.GetFileName(subDir), savePath + "\\" + Path.GetFileName(subDir), delList, sVersion, tVersion, strList, svrFiles);
+                    // A failure in a subfolder is passed upward.
+                    if (!CopyOldToNew(sourcePath + "\\" + Path.GetFileName(subDir), savePath + "\\" + Path.GetFileName(subDir), delList, sVersion, tVersion, strList, svrFiles))
+                    {
+                        return false;
+                    }
                 }
                 return true;
             }
@@ -934,8 +937,8 @@ namespace Peltaro.Util
         {
             //首先判断文件夹中存不存在被占用的文件
             string[] dirTmps = GetFileNames(dirPath, "*.*", true);
-            // GetFileNames returns null for a missing folder, and this loop then throws.
-            foreach (string file in dirTmps)
+            // GetFileNames returns null for a missing folder, which holds no locked file.
+            foreach (string file in dirTmps ?? new string[0])
             {
                 if (IsFileOccupied(file))
                 {
@@ -1195,10 +1198,9 @@ namespace Peltaro.Util
                 p.StartInfo.CreateNoWindow = true;
                 p.StartInfo.RedirectStandardOutput = true;
                 p.Start();
-                // Output is read only after the exit. Output that fills the pipe buffer can block
-                // the child before it exits.
-                p.WaitForExit();
+                // Output is read before waiting for the exit, so a full pipe cannot block the child.
                 string result = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
 
                 //寻找占用指定文件的进程ID
                 string patternPid = @"(?<=\s+pid:\s+)\b(\d+)\b(?=\s+)";

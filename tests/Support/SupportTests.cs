@@ -167,9 +167,14 @@ namespace Tests.Support
             Assert.True(pou.RC_Result);
 
             var type = new TypeInfo("Axis", TypeKindEnum.Struct) { Members = new List<MemberInfoStruct> { new MemberInfoStruct { MemberName = "Pos", MemberType = "REAL" } } };
+            type.TypeAttributes = new TypeAddtionalInfo();
+            type.TypeAttributes.CommentInfos.Add(new CommentInfo { CompleteName = "Axis.Pos", Comment = "position" });
             TypeInfo typeCopy = type.Copy();
             typeCopy.Members[0].MemberName = "Vel";
             Assert.Equal("Pos", type.Members[0].MemberName);
+            Assert.Equal("position", typeCopy.TypeAttributes.CommentInfos[0].Comment);
+            typeCopy.TypeAttributes.CommentInfos[0].Comment = "speed";
+            Assert.Equal("position", type.TypeAttributes.CommentInfos[0].Comment);
         }
 
         [Fact]

@@ -145,6 +145,9 @@ namespace Support.Common
             if (string.IsNullOrEmpty(type) || string.IsNullOrEmpty(value))
                 return false;
 
+            if (type.Contains("*"))//IEC61131-3中有*的内容，都为指针，则强制批准为UDINT类型
+                type = IECBaseTypeEnum.UDINT.ToString();
+
             IBaseTypeConvert convert;
             if (!BaseTypeConvertDic.TryGetValue(type, out convert))
                 return false;

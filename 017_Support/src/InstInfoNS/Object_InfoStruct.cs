@@ -23,11 +23,11 @@ namespace Support.InstInfoNS
         public InternalRegTypeEnum[] WordObjType;
 
         /// <summary>
-        /// Cuts each list at its first zero entry; a list with no zero keeps all 30 entries.
+        /// Cuts each list at its first zero entry; a list with no zero keeps all its entries.
         /// </summary>
         public Object_InfoStruct Smaller()
         {
-            for (int i = 0; i < MaxOperandTypeNum; i++)
+            for (int i = 0; i < OperandType.Length; i++)
             {
                 if (OperandType[i] == 0)
                 {
@@ -36,7 +36,7 @@ namespace Support.InstInfoNS
                     break;
                 }
             }
-            for (int i = 0; i < MaxBitObjTypeNum; i++)
+            for (int i = 0; i < BitObjType.Length; i++)
             {
                 if (BitObjType[i] == 0)
                 {
@@ -44,7 +44,7 @@ namespace Support.InstInfoNS
                     break;
                 }
             }
-            for (int i = 0; i < MaxWordObjTypeNum; i++)
+            for (int i = 0; i < WordObjType.Length; i++)
             {
                 if (WordObjType[i] == 0)
                 {

@@ -351,8 +351,8 @@ namespace Support.KeyWordNS
 				return false;
 			}
 
-			// Keys are upper-case, so mixed-case input matches only when it is already upper-case.
-			return KeyWordrRegTypeDic.ContainsKey(input);
+			// Keys are upper-case, so the input is compared upper-cased.
+			return KeyWordrRegTypeDic.ContainsKey(input.ToUpper());
 		}
         /// <summary>
         /// 此重载全检查所有关键字

@@ -835,6 +835,11 @@ namespace Support.POUInfoNS
                     info.Members.Add(Members[i].Copy());
                 }
             }
+            if (TypeAttributes != null)
+            {
+                info.TypeAttributes = new TypeAddtionalInfo();
+                info.TypeAttributes.CommentInfos = TypeAttributes.CommentInfos?.Select(c => new CommentInfo { CompleteName = c.CompleteName, Comment = c.Comment }).ToList();
+            }
             info.RCErrInfo = this.RCErrInfo.DeepCopy();
             return info;
         }

@@ -93,10 +93,10 @@ namespace Support.POUInfoNS.Base
                         paramMs.Write(buffer, 0, 4);
                     }
                     Marshal.Copy(paramMs.ToArray(), 0, tempFuncSigInfo.ParamInfo, (int)paramMs.Length);
-                    buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].OperatorName);
+                    buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].OperatorName ?? "");
                     Array.Resize(ref buffer, 68);
                     funcMs.Write(buffer, 0, 68);
-                    buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].FuncName);
+                    buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].FuncName ?? "");
                     Array.Resize(ref buffer, 68);
                     funcMs.Write(buffer, 0, 68);
                     buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].RvalType);

@@ -17,12 +17,8 @@ namespace UtilityModule.EtherCATInfo
 		/// <para>工程版本号（设备版本号）</para>
 		/// </summary>
 		public string ProfileNo;
-		/// <summary>
-		/// Internal members are skipped by XmlSerializer, so this field is never filled from the
-		/// XML.
-		/// </summary>
 		[XmlElement("Dictionary")]
-		internal DictionaryInfo Dictionary;
+		public DictionaryInfo Dictionary;
 	}
 	/// <summary>
 	/// 

@@ -467,7 +467,7 @@ namespace AxisGroupConfig.Ctrl
 						break;
 
 					case ConfigFunc.FeedbackPositionOffset:
-						if (!PLCCtrl.GetIns().ReadVar(".AxesGroupData.FB_POS_OFFSET", out varName, out errMsg))
+						if (!PLCCtrl.GetIns().ReadVar(".AxesGroupData.FB_POS_OFFSET" + (axis - 1), out varName, out errMsg))
 						{
 							Trace.WriteLine(string.Format("AxesGroupData.FB_POS_OFFSET{0} : 取得失敗!!!　err = {1}", axis - 1, errMsg));
 							MessageBox.Show("変数取得失敗!!!");

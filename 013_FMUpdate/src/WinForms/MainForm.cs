@@ -981,6 +981,7 @@ namespace FM_Update.WinForms
                 _updateResult = false;
                 ShowLog(UpdateNotify.UpdateFail);
                 ChangeUIByStop();
+                _isMonitor = true;
             }
             finally
             {

@@ -470,8 +470,9 @@ namespace HashingUtilities {
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static byte[] ComputeHash2(byte[] data) {
             if ((IsRijndaelUnavailable() == false)) {
-                System.Security.Cryptography.MD5CryptoServiceProvider provider = new System.Security.Cryptography.MD5CryptoServiceProvider();
-                return provider.ComputeHash(data);
+                using (System.Security.Cryptography.MD5CryptoServiceProvider provider = new System.Security.Cryptography.MD5CryptoServiceProvider()) {
+                    return provider.ComputeHash(data);
+                }
             }
             return Md5Hash(data);
         }

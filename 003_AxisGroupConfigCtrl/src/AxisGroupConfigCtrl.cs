@@ -283,12 +283,12 @@ namespace AxisGroupConfig.Ctrl
 			}
 		}
 
-		public static void FixAxisVar(List<string> Names, AxisGroupConfigInfo tmp)
+		public static void FixAxisVar(List<string> Names, AxisGroupConfigInfo groupConfig)
 		{
-			for (int i = 0; i < tmp.setData.Count; i++)
+			for (int i = 0; i < groupConfig.setData.Count; i++)
 			{
 				// Names must hold at least as many entries as setData.
-				tmp.setData[i].axisInfo.axisName = Names[i];
+				groupConfig.setData[i].axisInfo.axisName = Names[i];
 			}
 		}
 
@@ -414,7 +414,7 @@ namespace AxisGroupConfig.Ctrl
 
 			for (uint axis = 1; axis < axisNum + 1; axis++)
 			{
-				switch ((ConfigFunc)obj.type)
+				switch (obj.type)
 				{
 					case ConfigFunc.GroupAxisBias:
 						int offset = 0;
@@ -497,7 +497,7 @@ namespace AxisGroupConfig.Ctrl
 		{
 			string varName = "";
 
-			if (!AxisGroupIndex.GetAxisGroupIndex((uint)axis, out string xml, out uint no, out uint member))
+			if (!AxisGroupIndex.GetAxisGroupIndex(axis, out string xml, out uint no, out uint member))
 			{
 				MessageBox.Show(Resources.SystemInternalErrorMessage);
 				// On lookup failure the caller gets an empty suffix after the message has been
@@ -516,7 +516,7 @@ namespace AxisGroupConfig.Ctrl
 				}
 				else
 				{
-					varName += "[" + (axis - 1 + 1) + "]";
+					varName += "[" + axis + "]";
 				}
 			}
 			return varName;

@@ -1,6 +1,5 @@
 using System.Net.Sockets;
 using System.Windows.Forms;
-using Common;
 namespace AxisMonitor.Comm
 {
     /// <summary>

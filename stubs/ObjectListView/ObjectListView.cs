@@ -1,5 +1,5 @@
 // Stand-in for the ObjectListView list-control library (outside code): the namespaces that
-// 010's DirectionComm.cs imports. Nothing from them is used.
+// EthercatSlave's DirectionComm.cs imports. Nothing from them is used.
 namespace ObjectListView
 {
 }

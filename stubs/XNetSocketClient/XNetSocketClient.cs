@@ -1,5 +1,5 @@
 // Stand-in for the XNet socket client library (outside code): only the type names that
-// 011_PeltaRoXDPLCPluginsUtility names. No member of them is used.
+// PeltaRoXDPLCPluginsUtility names. No member of them is used.
 namespace XNetSocketClient
 {
     public enum PLCRegType

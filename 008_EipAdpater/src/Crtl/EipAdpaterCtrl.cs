@@ -20,31 +20,31 @@ namespace EipAdpater.Crtl
 
     public bool CfgDataToSaveData(ICfgData cfgData, out ISaveData saveData)
     {
-      saveData = (ISaveData)null;
+      saveData = null;
       return true;
     }
 
 
     internal EipAdpaterSaveData ConvertToSaveData(EipAdpaterData data)
     {
-      return (EipAdpaterSaveData)null;
+      return null;
     }
 
     public bool SaveDataToCfgData(ISaveData saveData, out ICfgData cfgData)
     {
-      cfgData = (ICfgData)null;
+      cfgData = null;
       return true;
     }
 
 
     internal EipAdpaterData ConvertToData(EipAdpaterSaveData saveData)
     {
-      return (EipAdpaterData)null;
+      return null;
     }
 
     public bool ReadData(IComm comm, out ICfgData cfgData)
     {
-      cfgData = (ICfgData)null;
+      cfgData = null;
       return true;
     }
 
@@ -52,7 +52,7 @@ namespace EipAdpater.Crtl
 
     public bool ReadData(IComm comm, out ICfgData cfgData, out string errMsg)
     {
-      cfgData = ((ICfgData)null);
+      cfgData = null;
       errMsg = string.Empty;
       return true;
     }
@@ -66,19 +66,19 @@ namespace EipAdpater.Crtl
 
     private static byte[] SerializeData(EipAdpaterData data)
     {
-      return (byte[])null;
+      return null;
     }
 
 
     private static List<byte> AppendInputData(EipAdpaterData data, List<byte> buffer)
     {
-      return (List<byte>)null;
+      return null;
     }
 
 
     private static List<byte> AppendOutputData(EipAdpaterData data, List<byte> buffer)
     {
-      return (List<byte>)null;
+      return null;
     }
 
 
@@ -95,14 +95,14 @@ namespace EipAdpater.Crtl
     /// </summary>
     internal static bool TryParseAddress(string text, int kind, out byte typeCode, out uint size)
     {
-      typeCode = (byte)0;
+      typeCode = 0;
       // Trimming and upper-casing make the match case-insensitive, so " real " is accepted as
       // REAL.
       string str = text.Trim().ToUpper();
       // Kinds 1 and 2 are rejected before the text is looked at, whatever it holds.
       if (kind == 1 || kind == 2)
       {
-        size = (uint)byte.MaxValue;
+        size = byte.MaxValue;
         System.Windows.Forms.MessageBox.Show(ErrorMsgCtrl.GetMessage(ErrorCodes.ErrorCode.InvalidDataType));
         return false;
       }
@@ -110,8 +110,8 @@ namespace EipAdpater.Crtl
       // error; shorter text goes on to the switch.
       if (str.Length >= 6)
       {
-        size = (uint)ushort.MaxValue;
-        typeCode = (byte)0;
+        size = ushort.MaxValue;
+        typeCode = 0;
         System.Windows.Forms.MessageBox.Show(ErrorMsgCtrl.GetMessage(ErrorCodes.ErrorCode.ByteCountError));
         return false;
       }
@@ -119,26 +119,26 @@ namespace EipAdpater.Crtl
       switch (str)
       {
         case "INT":
-          typeCode = (byte)193;
+          typeCode = 193;
           size = 2U;
           return true;
         case "DINT":
-          typeCode = (byte)194;
+          typeCode = 194;
           size = 4U;
           return true;
         case "REAL":
-          typeCode = (byte)202;
+          typeCode = 202;
           size = 4U;
           return true;
         // BOOL shares type code 193 with INT; only the size (1 versus 2) tells them apart, which
         // TryFormatAddress relies on.
         case "BOOL":
-          typeCode = (byte)193;
+          typeCode = 193;
           size = 1U;
           return true;
         default:
-          size = (uint)ushort.MaxValue;
-          typeCode = (byte)0;
+          size = ushort.MaxValue;
+          typeCode = 0;
           System.Windows.Forms.MessageBox.Show(ErrorMsgCtrl.GetMessage(ErrorCodes.ErrorCode.InvalidInputChar));
           return false;
       }
@@ -152,17 +152,15 @@ namespace EipAdpater.Crtl
     internal static bool TryFormatAddress(byte typeCode, uint size, out string typeName)
     {
       typeName = "";
-      int num1 = (int)typeCode;
-      uint num2 = size;
-      switch (num1)
+      switch (typeCode)
       {
         case 193:
-          typeName = num2 != 1U ? "INT" : "BOOL";
+          typeName = size != 1U ? "INT" : "BOOL";
           return true;
         case 194:
           // Under code 194 a size of 2 gives "UINT", a name TryParseAddress never produces, so
           // formatting then parsing does not round-trip that case.
-          typeName = num2 != 4U ? (num2 != 2U ? "INT" : "UINT") : "DINT";
+          typeName = size != 4U ? (size != 2U ? "INT" : "UINT") : "DINT";
           return true;
         case 202:
           typeName = "REAL";
@@ -176,14 +174,14 @@ namespace EipAdpater.Crtl
 
     internal bool TryDeserialize(byte[] buffer, out EipAdpaterData data)
     {
-      data = (EipAdpaterData)null;
+      data = null;
       return true;
     }
 
 
     internal static byte[] UIntToBytes(uint value)
     {
-      return (byte[])null;
+      return null;
     }
 
 
@@ -195,7 +193,7 @@ namespace EipAdpater.Crtl
 
     internal static byte[] ExtractBytes(byte[] source, int offset, int length)
     {
-      return (byte[])null;
+      return null;
     }
 
     public bool CompareObject(EipAdpaterData oldData, EipAdpaterData newData)

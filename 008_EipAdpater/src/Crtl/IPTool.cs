@@ -18,6 +18,6 @@ namespace EipAdpater.Crtl
     {
     }
 
-    public override string ToString() => (string) null;
+    public override string ToString() => null;
   }
 }

@@ -9,13 +9,13 @@ namespace EipAdpater.Crtl
   /// </summary>
   public static class ToolHelper
   {
-    public static string SysLibPath() => (string) null;
+    public static string SysLibPath() => null;
 
-    public static string UesrLibPath() => (string) null;
+    public static string UesrLibPath() => null;
 
-    public static string AllLibPath() => (string) null;
+    public static string AllLibPath() => null;
 
-    private static string RootPath() => (string) null;
+    private static string RootPath() => null;
 
     public static bool IsNotChinese(string p_str) => true;
 
@@ -30,7 +30,7 @@ namespace EipAdpater.Crtl
       string extName,
       List<FileInfo> lst)
     {
-      return (List<FileInfo>) null;
+      return null;
     }
 
 
@@ -43,7 +43,7 @@ namespace EipAdpater.Crtl
       string extName,
       List<FileInfo> lst)
     {
-      return (List<FileInfo>) null;
+      return null;
     }
 
 

@@ -52,7 +52,7 @@ namespace EipAdpater.Ctrl
     {
     }
 
-    internal static string GetMessage(ErrorCode code) => (string)null;
+    internal static string GetMessage(ErrorCode code) => null;
 
     public ErrorMsgCtrl()
     {

@@ -104,18 +104,18 @@ namespace EipExplicit.Crtl
             ExplicitSaveData data = saveData as ExplicitSaveData;
             if (data == null)
                 return false;
-            EipExplicitData cfgData2 = new EipExplicitData();
+            EipExplicitData explicitCfgData = new EipExplicitData();
             // Empty input gets a fresh list so that callers can add devices without checking for
             // null.
             if ((data.Eipexptlst == null) || (data.Eipexptlst.Count == 0))
             {
-                cfgData2.EipExptList = new List<EipExptDevCfg>();
-                cfgData = cfgData2;
+                explicitCfgData.EipExptList = new List<EipExptDevCfg>();
+                cfgData = explicitCfgData;
                 return true;
             }
-            // This replaces the cfgData2 built above, so only the converted result is returned.
-            cfgData2 = this.ToCfgData(data.Eipexptlst);
-            cfgData = cfgData2;
+            // This replaces the explicitCfgData built above, so only the converted result is returned.
+            explicitCfgData = this.ToCfgData(data.Eipexptlst);
+            cfgData = explicitCfgData;
             return true;
         }
 

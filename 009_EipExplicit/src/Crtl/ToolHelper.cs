@@ -63,10 +63,9 @@ namespace EipExplicit.Crtl
         /// <summary>
         /// Turns a numeric address into its text form. This is the counterpart of ParseIp.
         /// </summary>
-        public static string PraseIp(uint num)
+        public static string FormatIp(uint num)
         {
-            string str = null;
-            return str;
+            return null;
         }
         /// <summary>
         /// 简单判断输入字符串是否为一个IP

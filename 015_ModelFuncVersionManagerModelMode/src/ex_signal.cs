@@ -155,8 +155,7 @@ namespace ModelFuncVersionManager.Model.ModelInfo {
                     }); // 扩展模块结束标识
 
             // The index returned here is what ReadModuleInfos needs to find this list again.
-            var indexPt = fpw.WriteRecordList(essDataLst);
-            return indexPt;
+            return fpw.WriteRecordList(essDataLst);
         }
 
         /// <summary>

@@ -140,7 +140,7 @@ namespace IdentifierRecords
     }
 }
 
-namespace Mn2b4gjf3h0NOMDEqZp
+namespace CountedBufferRecords
 {
     internal unsafe struct CountedBufferRecord
     {
@@ -167,11 +167,11 @@ namespace ModelTreeControls
         /// <summary>
         /// This replaces the whole node set, so GetSelectedNode should be read again after it.
         /// </summary>
-        void SetModelTreeNodes(List<a6eIREjE3ACFi1xPi16.TreeNode> nodes);
+        void SetModelTreeNodes(List<ModelTreeNodes.TreeNode> nodes);
 
-        a6eIREjE3ACFi1xPi16.TreeNode GetSelectedNode();
+        ModelTreeNodes.TreeNode GetSelectedNode();
 
-        void SelectNode(a6eIREjE3ACFi1xPi16.TreeNode curNode);
+        void SelectNode(ModelTreeNodes.TreeNode curNode);
     }
 }
 
@@ -287,8 +287,8 @@ namespace RangeRecords
 {
     internal struct RangeRecord
     {
-        public EGKvgLjj9OCq8I43DL5.RangeBound StartBound;
-        public EGKvgLjj9OCq8I43DL5.RangeBound EndBound;
+        public RangeBounds.RangeBound StartBound;
+        public RangeBounds.RangeBound EndBound;
     }
 }
 

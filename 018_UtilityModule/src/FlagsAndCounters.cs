@@ -1,5 +1,6 @@
 /// <summary>
-/// Fixed-layout record of four single-byte values followed by three 32-bit counters.
+/// The header that follows a parameter file's flag: file version, a byte neither side reads, index
+/// version (low byte first), then total length, index entry count and data zone length.
 /// </summary>
 internal struct FlagsAndCounters
 {
@@ -7,11 +8,11 @@ internal struct FlagsAndCounters
     /// Four bytes fill offsets 0 to 3, so the first counter lands aligned at offset 4 with no
     /// padding (16 bytes total).
     /// </summary>
-    internal byte FirstByte;
+    internal byte FileVer;
     internal byte SecondByte;
-    internal byte ThirdByte;
-    internal byte FourthByte;
-    internal uint FirstCounter;
-    internal uint SecondCounter;
-    internal uint ThirdCounter;
+    internal byte IndexVerLow;
+    internal byte IndexVerHigh;
+    internal uint TotalLength;
+    internal uint IndexCount;
+    internal uint DataLength;
 }

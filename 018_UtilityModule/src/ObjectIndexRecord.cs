@@ -1,5 +1,5 @@
 /// <summary>
-/// Fixed-layout record holding an index, a sub-index and a data length.
+/// One index zone entry: a block's parameter type, its version and its length.
 /// </summary>
 internal struct ObjectIndexRecord
 {
@@ -7,7 +7,7 @@ internal struct ObjectIndexRecord
     /// Sequential order gives 8 bytes, with DataLength aligned at offset 4; reordering shifts
     /// offsets.
     /// </summary>
-    internal ushort Index;
-    internal ushort SubIndex;
+    internal ushort ParamType;
+    internal ushort ParamVer;
     internal uint DataLength;
 }

@@ -1,11 +1,11 @@
 /// <summary>
-/// Fixed-layout record holding a major and a minor version number.
+/// A block's parameter type and version, as the writer keeps them for its index.
 /// </summary>
 internal struct VersionPair
 {
     /// <summary>
-    /// Major sits at offset 0 and Minor at offset 2, making 4 bytes.
+    /// ParamType sits at offset 0 and ParamVer at offset 2, making 4 bytes.
     /// </summary>
-    internal ushort Major;
-    internal ushort Minor;
+    internal ushort ParamType;
+    internal ushort ParamVer;
 }

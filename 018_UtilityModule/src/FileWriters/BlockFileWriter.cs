@@ -45,7 +45,7 @@ namespace FileWriters
         {
             int offset = 0;
             dataBlocks.ForEach(b => offset += b.Length);
-            indexItems.Add(new VersionPair { Major = paramType, Minor = paramVer });
+            indexItems.Add(new VersionPair { ParamType = paramType, ParamVer = paramVer });
             dataBlocks.Add(buf);
             return new DataSystem.Common.StreamFile.IndexPointer { ParamType = paramType, ParamVer = paramVer, Offset = offset, Length = buf.Length };
         }
@@ -62,12 +62,12 @@ namespace FileWriters
             dataBlocks.ForEach(b => dataLength += (uint)b.Length);
             flags = new FlagsAndCounters
             {
-                FirstByte = FileVer,
-                ThirdByte = (byte)indexVer,
-                FourthByte = (byte)(indexVer >> 8),
-                FirstCounter = (uint)(FileProtocolReader.FlagLength + headerLength + indexLength) + dataLength,
-                SecondCounter = (uint)indexItems.Count,
-                ThirdCounter = dataLength
+                FileVer = FileVer,
+                IndexVerLow = (byte)indexVer,
+                IndexVerHigh = (byte)(indexVer >> 8),
+                TotalLength = (uint)(FileProtocolReader.FlagLength + headerLength + indexLength) + dataLength,
+                IndexCount = (uint)indexItems.Count,
+                DataLength = dataLength
             };
             byte[] zone = new byte[FileProtocolReader.FlagLength + headerLength];
             Encoding.ASCII.GetBytes(fileFlag).CopyTo(zone, 0);
@@ -83,7 +83,7 @@ namespace FileWriters
             indexRecords = new List<ObjectIndexRecord>();
             for (int i = 0; i < indexItems.Count; i++)
             {
-                indexRecords.Add(new ObjectIndexRecord { Index = indexItems[i].Major, SubIndex = indexItems[i].Minor, DataLength = (uint)dataBlocks[i].Length });
+                indexRecords.Add(new ObjectIndexRecord { ParamType = indexItems[i].ParamType, ParamVer = indexItems[i].ParamVer, DataLength = (uint)dataBlocks[i].Length });
             }
         }
 

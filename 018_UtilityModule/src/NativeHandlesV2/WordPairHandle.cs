@@ -2,12 +2,12 @@
 namespace NativeHandlesV2
 {
     /// <summary>
-    /// Two 16-bit values in declaration order.
+    /// The head of a data block: its item count, then the size of one item.
     /// </summary>
     unsafe struct WordPairHandle
     {
-        internal ushort FirstValue;
-        internal ushort SecondValue;
+        internal ushort ItemCount;
+        internal ushort ItemSize;
         /// <summary>
         /// Untyped pointer to the handle.
         /// </summary>

@@ -82,9 +82,9 @@ namespace UtilityModule.FileProtocol
         {
             FlagsAndCounters header;
             bool ok = ReadHeader(buf, fileFlag, out header);
-            fileVer = header.FirstByte;
-            indexVer = (ushort)(header.ThirdByte | header.FourthByte << 8);
-            totalLen = header.FirstCounter;
+            fileVer = header.FileVer;
+            indexVer = (ushort)(header.IndexVerLow | header.IndexVerHigh << 8);
+            totalLen = header.TotalLength;
             return ok;
         }
 
@@ -120,14 +120,14 @@ namespace UtilityModule.FileProtocol
         {
             FlagsAndCounters header;
             if (!ReadHeader(buffer, flag, out header) || HeaderLength(flag) != headerLength
-                || header.FirstByte != fileVer || header.FirstCounter != buffer.Length
-                || (header.ThirdByte | header.FourthByte << 8) != indexVersion)
+                || header.FileVer != fileVer || header.TotalLength != buffer.Length
+                || (header.IndexVerLow | header.IndexVerHigh << 8) != indexVersion)
             {
                 return false;
             }
             indexStart = FlagLength + headerLength;
-            indexCount = header.SecondCounter;
-            if ((long)indexStart + indexCount * (long)Marshal.SizeOf(typeof(ObjectIndexRecord)) + header.ThirdCounter != buffer.Length)
+            indexCount = header.IndexCount;
+            if ((long)indexStart + indexCount * (long)Marshal.SizeOf(typeof(ObjectIndexRecord)) + header.DataLength != buffer.Length)
             {
                 return false;
             }
@@ -154,7 +154,7 @@ namespace UtilityModule.FileProtocol
                 {
                     return false;
                 }
-                items.Add(new IndexPointer { ParamType = record->Index, ParamVer = record->SubIndex, Offset = offset, Length = (int)record->DataLength });
+                items.Add(new IndexPointer { ParamType = record->ParamType, ParamVer = record->ParamVer, Offset = offset, Length = (int)record->DataLength });
                 offset += (int)record->DataLength;
             }
             return offset == buffer.Length;
@@ -168,7 +168,7 @@ namespace UtilityModule.FileProtocol
             foreach (IndexPointer item in items)
             {
                 NativeHandlesV2.WordPairHandle* head = (NativeHandlesV2.WordPairHandle*)((byte*)m_buf + item.Offset);
-                if (sizeof(NativeHandlesV2.WordPairHandle) + head->FirstValue * head->SecondValue != item.Length)
+                if (sizeof(NativeHandlesV2.WordPairHandle) + head->ItemCount * head->ItemSize != item.Length)
                 {
                     return false;
                 }
@@ -227,7 +227,7 @@ namespace UtilityModule.FileProtocol
         /// </summary>
         public unsafe uint GetArrayCount(DataSystem.Common.StreamFile.IndexPointer ptr)
         {
-            return ptr == null ? 0u : ((NativeHandlesV2.WordPairHandle*)((byte*)m_buf + ptr.Offset))->FirstValue;
+            return ptr == null ? 0u : ((NativeHandlesV2.WordPairHandle*)((byte*)m_buf + ptr.Offset))->ItemCount;
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace UtilityModule.FileProtocol
             {
                 return null;
             }
-            int itemSize = ((NativeHandlesV2.WordPairHandle*)((byte*)m_buf + ptr.Offset))->SecondValue;
+            int itemSize = ((NativeHandlesV2.WordPairHandle*)((byte*)m_buf + ptr.Offset))->ItemSize;
             return (byte*)GetArrayBuf(ptr) + index * itemSize;
         }
 

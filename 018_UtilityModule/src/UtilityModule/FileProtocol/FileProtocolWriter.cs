@@ -65,7 +65,7 @@ namespace UtilityModule.FileProtocol
         protected byte[] CreateBuf<T>(T[] arr) where T : struct
         {
             int size = Marshal.SizeOf(typeof(T));
-            var head = new NativeHandlesV2.WordPairHandle { FirstValue = (ushort)arr.Length, SecondValue = (ushort)size };
+            var head = new NativeHandlesV2.WordPairHandle { ItemCount = (ushort)arr.Length, ItemSize = (ushort)size };
             var stream = new MemoryStream();
             stream.Write(ToBytes(head), 0, Marshal.SizeOf(head));
             foreach (T item in arr)

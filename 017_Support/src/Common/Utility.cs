@@ -18,8 +18,7 @@ namespace Support.Common
             {
                 binaryFormatter.Serialize(stream, copyObj);
                 stream.Position = 0;
-                T t = binaryFormatter.Deserialize(stream) as T;
-                return t;
+                return binaryFormatter.Deserialize(stream) as T;
             }
         }
 

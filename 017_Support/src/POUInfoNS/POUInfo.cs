@@ -501,8 +501,7 @@ namespace Support.POUInfoNS
         public static string GetIncludeCode(string fileName)
         {
             // For example, "__user_gvl.h" gives #include "__user_gvl.h".
-            string str = string.Format("#include \"{0}\"", fileName);
-            return str;
+            return string.Format("#include \"{0}\"", fileName);
         }
         /// <summary>
         /// 获取文件对应的宏定义，XXX.h .c文件相同
@@ -705,8 +704,7 @@ namespace Support.POUInfoNS
             if (this.ChildInfos == null)
                 return null;
 
-            List<IQueryMember> list = ChildInfos.ConvertAll(x => x as IQueryMember);
-            return list;
+            return ChildInfos.ConvertAll(x => x as IQueryMember);
         }
         [System.Xml.Serialization.XmlIgnore]
         string IQueryMember.Comment
@@ -1399,8 +1397,7 @@ namespace Support.POUInfoNS
             if (this.Childs == null)
                 return null;
 
-            List<IQueryMember> list = Childs.ConvertAll(x => x as IQueryMember);
-            return list;
+            return Childs.ConvertAll(x => x as IQueryMember);
         }
 
         #endregion

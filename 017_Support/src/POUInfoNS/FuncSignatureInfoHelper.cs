@@ -283,7 +283,7 @@ namespace Support.POUInfoNS
     public class ParamDefine
     {
         /// <summary>
-        /// Same width as the literal 68 used for name fields in the classical instruction packing.
+        /// Width of the name fields that the signature packings write for the native compiler.
         /// </summary>
         public const int MaxCommonNameLen = 68;                 //通用名称最长为68个字符，包括末尾‘\0’     
         public const int MaxDataBitLen = 8;                     //数据型变量位数范围为 0 ～ 7。BOOL型内存4个字节，最后一个字节保存此信息，其它保存原始值

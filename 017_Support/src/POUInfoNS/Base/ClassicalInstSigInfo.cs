@@ -79,12 +79,12 @@ namespace Support.POUInfoNS.Base
                         paramMs.Write(buffer, 0, 4);
                         //ParamName & ParamType
                         buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].ParamInfoLst[k].ParamName);
-                        // Pads the UTF-8 bytes with zeros to 68, or cuts a longer encoding to 68.
-                        Array.Resize(ref buffer, 68);
-                        paramMs.Write(buffer, 0, 68);
+                        // Pads the UTF-8 bytes with zeros to MaxCommonNameLen, or cuts a longer encoding to it.
+                        Array.Resize(ref buffer, ParamDefine.MaxCommonNameLen);
+                        paramMs.Write(buffer, 0, ParamDefine.MaxCommonNameLen);
                         buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].ParamInfoLst[k].ParamType);
-                        Array.Resize(ref buffer, 68);
-                        paramMs.Write(buffer, 0, 68);
+                        Array.Resize(ref buffer, ParamDefine.MaxCommonNameLen);
+                        paramMs.Write(buffer, 0, ParamDefine.MaxCommonNameLen);
                         buffer = new byte[4];
                         if (funcSigInfo[i].FuncLst[j].ParamInfoLst[k].IsConst)
                             buffer[0] = 1;
@@ -94,14 +94,14 @@ namespace Support.POUInfoNS.Base
                     }
                     Marshal.Copy(paramMs.ToArray(), 0, tempFuncSigInfo.ParamInfo, (int)paramMs.Length);
                     buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].OperatorName ?? "");
-                    Array.Resize(ref buffer, 68);
-                    funcMs.Write(buffer, 0, 68);
+                    Array.Resize(ref buffer, ParamDefine.MaxCommonNameLen);
+                    funcMs.Write(buffer, 0, ParamDefine.MaxCommonNameLen);
                     buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].FuncName ?? "");
-                    Array.Resize(ref buffer, 68);
-                    funcMs.Write(buffer, 0, 68);
+                    Array.Resize(ref buffer, ParamDefine.MaxCommonNameLen);
+                    funcMs.Write(buffer, 0, ParamDefine.MaxCommonNameLen);
                     buffer = Encoding.UTF8.GetBytes(funcSigInfo[i].FuncLst[j].RvalType);
-                    Array.Resize(ref buffer, 68);
-                    funcMs.Write(buffer, 0, 68);
+                    Array.Resize(ref buffer, ParamDefine.MaxCommonNameLen);
+                    funcMs.Write(buffer, 0, ParamDefine.MaxCommonNameLen);
                     // Five one-byte fields follow the three 68-byte names, starting at offset 204.
                     funcMs.WriteByte(funcSigInfo[i].FuncLst[j].HasOFFInst ? (byte)1 : (byte)0);
                     funcMs.WriteByte(funcSigInfo[i].FuncLst[j].HasTG ? (byte)1 : (byte)0);

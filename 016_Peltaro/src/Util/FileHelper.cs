@@ -534,19 +534,17 @@ namespace Peltaro.Util
         public static string ToFileSize(long size)
         {
             string floderSize = "";
-            long fSize = 0;
-            fSize = size;
             // The thresholds are binary. For example, 1536 bytes shows as "1.50 KB", and 3145728
             // bytes shows as "3.00 MB".
             double kb = 1024, mb = 1024 * 1024, gb = 1024 * 1024 * 1024;
-            if (fSize < kb)
-                floderSize = fSize.ToString("F2") + " 字节";
-            else if (fSize >= kb && fSize < mb)
-                floderSize = (fSize / kb).ToString("F2") + " KB";
-            else if (fSize >= mb && fSize < gb)
-                floderSize = (fSize / kb / kb).ToString("F2") + " MB";
-            else if (fSize >= gb)
-                floderSize = (fSize / kb / kb / kb).ToString("F2") + " GB";
+            if (size < kb)
+                floderSize = size.ToString("F2") + " 字节";
+            else if (size >= kb && size < mb)
+                floderSize = (size / kb).ToString("F2") + " KB";
+            else if (size >= mb && size < gb)
+                floderSize = (size / kb / kb).ToString("F2") + " MB";
+            else if (size >= gb)
+                floderSize = (size / kb / kb / kb).ToString("F2") + " GB";
             return floderSize;
         }
 

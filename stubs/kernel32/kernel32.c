@@ -1,5 +1,5 @@
 /*
- * Stand-in for the Windows kernel32 calls that 016_Peltaro makes, so that they work under Mono
+ * Stand-in for the Windows kernel32 calls that Peltaro makes, so that they work under Mono
  * on Linux: the private-profile (INI file) functions of INIHelper, and _lopen/CloseHandle that
  * FileHelper.IsFileOccupied uses. Paths may use '\' as on Windows. Built into libkernel32.so.
  */

@@ -38,7 +38,7 @@ namespace update.BLL
         /// <summary>
         /// 显示名转为内部名；已是内部名（没有空格）的原样返回
         /// </summary>
-        public static string GetVersionName2(string versionName)
+        public static string GetInnerVersionName(string versionName)
         {
             string[] parts = versionName.Trim().Split(' ');
             if (parts.Length != 2)

@@ -45,9 +45,9 @@ namespace update.BLL
             this.parametre = parametre;
             // appPath is joined without a separator, so it must end with one. The GUID keeps
             // parallel or leftover temp folders apart.
-            tmpDirectory = GlobalVariable.appPath + Guid.NewGuid().ToString(); ;     //全局临时目录名加guid随机值，避免重名
+            tmpDirectory = GlobalVariable.appPath + Guid.NewGuid().ToString();     //全局临时目录名加guid随机值，避免重名
             tmpDeleteDirectory = tmpDirectory + "\\delete";
-            tmpModifyDirectory = tmpDirectory + "\\modify"; ;
+            tmpModifyDirectory = tmpDirectory + "\\modify";
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace update.BLL
                 {
                     string pathT = GlobalVariable.appParentPath + d2.Name + "\\" + Global.readme;
                     var desc = FileHelper.ReadText(pathT);
-                    lists.Add(new LocalVersion { Name = CommCall.GetVersionName2(d2.Name.Replace("_", " ")), Desc = desc });
+                    lists.Add(new LocalVersion { Name = CommCall.GetInnerVersionName(d2.Name.Replace("_", " ")), Desc = desc });
                 }
             }
             GlobalVariable.localVersionNames = lists;

@@ -127,7 +127,7 @@ namespace update.BLL
 							// it is turned into the version key used in tags.
 							tempTag = tempLine.Substring(index).Split(new string[] { "<Tag>" }, StringSplitOptions.None)[1];
 							tempLine = tempLine.Substring(0, index);
-							tempLine = CommCall.GetVersionName2(tempLine);
+							tempLine = CommCall.GetInnerVersionName(tempLine);
 							// A repeated version keeps its first tag.
 							if (!tags.ContainsKey(tempLine))
 							{

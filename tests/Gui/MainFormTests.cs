@@ -24,7 +24,7 @@ namespace Tests.FMUpdate
         /// </summary>
         internal static void Close(MainForm form)
         {
-            form.GetType().GetField("_checkPLCOnilnethreadFalg", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
+            form.GetType().GetField("_checkPLCOnlineThreadFlag", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
             var wait = Stopwatch.StartNew();
             while (wait.ElapsedMilliseconds < 500)
             {

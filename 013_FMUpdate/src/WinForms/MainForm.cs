@@ -58,7 +58,7 @@ namespace FM_Update.WinForms
         /// </summary>
         private PLCAdditionalProcess _checkPLCpg = new PLCAdditionalProcess();
 
-        private bool _checkPLCOnilnethreadFalg = false;
+        private bool _checkPLCOnlineThreadFlag = false;
         private bool _isMonitor = false;
         private bool _plcOnline = false;
 
@@ -121,8 +121,8 @@ namespace FM_Update.WinForms
             UpdateStyles();
 
             //Set DoubleBuffered property for richtxtbox
-            var dgvType = logTxt.GetType();
-            var pi = dgvType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var txtType = logTxt.GetType();
+            var pi = txtType.GetProperty("DoubleBuffered", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             pi.SetValue(logTxt, true, null);
         }
 
@@ -173,7 +173,7 @@ namespace FM_Update.WinForms
             tsmuiCPUConfig.Visible = _progressType == E_ProgressType.Servo;
             // The expert section button appears only for PLC when the download mode is 2. The same
             // rule is repeated in MenuItem_Click.
-            expertConfigTsBtn.Visible = _progressType == E_ProgressType.PLC && Appconfig.PLC_DownloadMode == 2;// 专家模式时
+            expertConfigTsBtn.Visible = _progressType == E_ProgressType.PLC && Appconfig.PLC_DownloadMode == (int)E_DownloadMode.Expert;// 专家模式时
         }
 
         private void InitTxt()
@@ -259,7 +259,7 @@ namespace FM_Update.WinForms
             ts.Checked = true;
             _progressType = (E_ProgressType) ts.Tag;
             tsmuiCPUConfig.Visible = _progressType == E_ProgressType.Servo;
-            expertConfigTsBtn.Visible = _progressType == E_ProgressType.PLC && Appconfig.PLC_DownloadMode == 2;// 专家模式时
+            expertConfigTsBtn.Visible = _progressType == E_ProgressType.PLC && Appconfig.PLC_DownloadMode == (int)E_DownloadMode.Expert;// 专家模式时
             ShowStatusLabTxt();
         }
 
@@ -603,7 +603,7 @@ namespace FM_Update.WinForms
             if (_thd != null)
                 _thd.Abort();
 
-            _checkPLCOnilnethreadFalg = false;
+            _checkPLCOnlineThreadFlag = false;
             Appconfig.SaveConfigToFile();
         }
 
@@ -1192,10 +1192,10 @@ namespace FM_Update.WinForms
                 var netWorkCardInfo = GetNetWorkCardInfo(Appconfig.EtherCATSlaveAdapter);
                 return string.Format(UpdateNotify.EtherCATSlaveCommPara, netWorkCardInfo);
             }
-            var ipOrBaser = commPort == E_CommMode.Eth.ToString() ? UpdateNotify.CommEthParas : UpdateNotify.CommComParas;
-            var ipOrBaseText = commPort == E_CommMode.Eth.ToString() ?
+            var ipOrBaudFormat = commPort == E_CommMode.Eth.ToString() ? UpdateNotify.CommEthParas : UpdateNotify.CommComParas;
+            var ipOrBaudText = commPort == E_CommMode.Eth.ToString() ?
                 (type == E_ProgressType.PLC ? Appconfig.RemoteIP : Appconfig.LDIP) : baudRate.ToString();
-            return string.Format(ipOrBaser, commPort, ipOrBaseText);
+            return string.Format(ipOrBaudFormat, commPort, ipOrBaudText);
         }
 
         /// <summary>
@@ -1207,11 +1207,11 @@ namespace FM_Update.WinForms
 
             if (type == E_ProgressType.PLC)
             {
-                if (Appconfig.PLC_DownloadMode == 0)
+                if (Appconfig.PLC_DownloadMode == (int)E_DownloadMode.Factory)
                 {
                     return UpdateNotify.FactoryMode;
                 }
-                else if (Appconfig.PLC_DownloadMode == 1)
+                else if (Appconfig.PLC_DownloadMode == (int)E_DownloadMode.User)
                 {
                     return UpdateNotify.UserMode;
                 }
@@ -1230,7 +1230,7 @@ namespace FM_Update.WinForms
         /// </summary>
         private void CheckPLCIsOnline()
         {
-            _checkPLCOnilnethreadFalg = true;
+            _checkPLCOnlineThreadFlag = true;
             _isMonitor = true;
             ThreadPool.QueueUserWorkItem(Connect);
         }
@@ -1243,7 +1243,7 @@ namespace FM_Update.WinForms
         /// </summary>
         private void Connect(object o)
         {
-            while (_checkPLCOnilnethreadFalg)
+            while (_checkPLCOnlineThreadFlag)
             {
                 try
                 {
@@ -1323,11 +1323,11 @@ namespace FM_Update.WinForms
         /// </summary>
         private void tsmuiCPUConfig_Click(object sender, EventArgs e)
         {
-            var from = new CPUConfigForm(ServoFile.DownLoadCpu);
-            if (from.ShowDialog() != DialogResult.OK) return;
+            var form = new CPUConfigForm(ServoFile.DownLoadCpu);
+            if (form.ShowDialog() != DialogResult.OK) return;
 
-            Appconfig.ServoCPUCount = from.CPUCount;
-            ServoFile.DownLoadCpu = from.DownLoadSelected;
+            Appconfig.ServoCPUCount = form.CPUCount;
+            ServoFile.DownLoadCpu = form.DownLoadSelected;
         }
 
         #region 专家模式下载
@@ -1706,15 +1706,15 @@ namespace FM_Update.WinForms
 		/// </summary>
 		public class ServiceLog
 		{
-			private readonly List<string> _messageas = new List<string>();
+			private readonly List<string> _messages = new List<string>();
 			public void AddLog(string message)
 			{
-				_messageas.Add(message);
+				_messages.Add(message);
 			}
 
 			public override string ToString()
 			{
-				return string.Join(Environment.NewLine, _messageas.ToArray());
+				return string.Join(Environment.NewLine, _messages.ToArray());
 			}
 		}
 	}

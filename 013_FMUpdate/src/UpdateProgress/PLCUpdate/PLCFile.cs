@@ -269,10 +269,10 @@ namespace FM_Update.UpdateProgress.PLCUpdate
         {
             packBuf = new byte[BinFilePackLen];
             uint leftLength = (uint)(m_buffer.Length - addr);
-            if (leftLength > 256)//总文件长度-已发送大于256字节
+            if (leftLength > BinFilePackLen)//总文件长度-已发送大于256字节
             {
-                Array.Copy(m_buffer, addr, packBuf, 0, 256);
-                addr += 256;
+                Array.Copy(m_buffer, addr, packBuf, 0, BinFilePackLen);
+                addr += BinFilePackLen;
                 return true;
             }
             else if (leftLength > 0)//最后一次发送剩余字节
@@ -553,7 +553,7 @@ namespace FM_Update.UpdateProgress.PLCUpdate
             int _indexLen = _indexNextOffset - _indexOffset - entrySize;
 
             byte[] indexArray = new byte[_indexLen];
-            Array.Copy(m_buffer, _indexOffset + 8, indexArray, 0, _indexLen);//只管索引项的数据
+            Array.Copy(m_buffer, _indexOffset + entrySize, indexArray, 0, _indexLen);//只管索引项的数据
 
             int fileCount = BitConverter.ToUInt16(m_buffer, 20);//Count 一个固件包中一共有几个固件
 

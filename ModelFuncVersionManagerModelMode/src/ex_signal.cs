@@ -135,7 +135,6 @@ namespace ModelFuncVersionManager.Model.ModelInfo {
         /// <param name="fpw">文件协议读取对象</param>
         /// <param name="content">列表数据</param>
         /// <returns>索引</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static IndexPointer WriteModuleInfos(FileProtocolWriter fpw,List<MVIModuleInfo> content) {
 
             // The capacity is the module count; appending the end record needs one more slot,
@@ -164,7 +163,6 @@ namespace ModelFuncVersionManager.Model.ModelInfo {
         /// <param name="fpr">文件协议读取类型</param>
         /// <param name="idx">索引</param>
         /// <returns>模块列表</returns>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static List<MVIModuleInfo> ReadModuleInfos(FileProtocolReader fpr,IndexPointer idx) {
             // The capacity of 5 is only a starting size; the list grows as needed.
             List<MVIModuleInfo> essDataLst = new List<MVIModuleInfo>(5);

@@ -1,7 +1,6 @@
 using BrightIdeasSoftware;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Support;
@@ -608,7 +607,6 @@ namespace ModelFuncVersionManager.Model.ModelInfo
     [Serializable]
     public struct MVIBasicInfo
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool MatchFwVer(string fwVer)
         {
             return true;

@@ -11,7 +11,6 @@ namespace TelleTo
 
         private PLCTestProtocol session;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static PLCTestServer GetInstance()
         {
             try
@@ -37,12 +36,10 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public PLCTestServer()
         {
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Init(IPLCTestServer sever, string ip, int port)
         {
             try
@@ -55,7 +52,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void CloseSever()
         {
             // Safe to call before Init; without a session there is nothing to close.

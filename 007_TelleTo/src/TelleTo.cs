@@ -32,7 +32,6 @@ namespace TelleTo
 
         private Semaphore startSignal;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static TelleTo GetInstance()
         {
             try
@@ -58,7 +57,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private TelleTo()
         {
             this.syncRoot = new object();
@@ -75,7 +73,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ProcessCommand(CommandEventArgs e)
         {
             try
@@ -90,7 +87,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Init(IDownloadSever sever, string ip, int port)
         {
             try
@@ -113,7 +109,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void CloseSever()
         {
             if (connection != null)
@@ -123,7 +118,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void CompleteInit(string ip, int port)
         {
             try
@@ -137,7 +131,6 @@ namespace TelleTo
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string GetToolPath(string fileName)
         {
             string environmentVariable = Environment.GetEnvironmentVariable("PATH");

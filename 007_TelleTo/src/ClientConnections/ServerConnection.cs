@@ -15,7 +15,6 @@ namespace ClientConnections
 
         private SocketClient socketClient;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ServerConnection(string ip, int port)
         {
             // The socket client comes from a shared accessor, so several connections may share one
@@ -23,19 +22,16 @@ namespace ClientConnections
             socketClient = SocketClient.GetInstance(ip, port);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Close()
         {
             socketClient.Close();
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void RegisterReceiveHandler(DataReceivedEventArgs handler)
         {
             socketClient.AddReceiveHandler(handler);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SendResponse(CMDType type, long requestId, ImplementResult result, EndPoint endPoint)
         {
             DLSeverSendCMD cMD = new DLSeverSendCMD();
@@ -49,7 +45,6 @@ namespace ClientConnections
             socketClient.SendPackageToEndPoint(Encoding.Default.GetBytes(jsonStr), endPoint);
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Connect(string ip, int port)
         {
             socketClient.Start(ip, port);

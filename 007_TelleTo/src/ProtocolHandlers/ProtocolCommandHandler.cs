@@ -14,14 +14,12 @@ namespace ProtocolHandlers
         /// </summary>
         public PLCTestCMDType CMDType
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return PLCTestCMDType.InitTypeSystemInfo;
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string HandleCMD(string jsonStr, IPLCTestServer server)
         {
             try

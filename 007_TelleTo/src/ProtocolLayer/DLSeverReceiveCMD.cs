@@ -19,12 +19,10 @@ namespace TelleTo.ProtocolLayer
 
         public long RequestId
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return requestId;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 requestId = value;
@@ -33,12 +31,10 @@ namespace TelleTo.ProtocolLayer
 
         public int ID
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return id;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 id = value;
@@ -47,12 +43,10 @@ namespace TelleTo.ProtocolLayer
 
         public string CMD
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return cmd;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 cmd = value;
@@ -61,19 +55,16 @@ namespace TelleTo.ProtocolLayer
 
         public DLParams Parameter
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return parameter;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 parameter = value;
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string ConvertToJson()
         {
             try
@@ -88,7 +79,6 @@ namespace TelleTo.ProtocolLayer
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ConvertToCMD(string json)
         {
             DLSeverReceiveCMD dLSeverReceiveCMD = default(DLSeverReceiveCMD);

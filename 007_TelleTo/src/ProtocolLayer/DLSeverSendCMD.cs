@@ -22,12 +22,10 @@ namespace TelleTo.ProtocolLayer
 
         public long RequestId
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return requestId;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 requestId = value;
@@ -36,12 +34,10 @@ namespace TelleTo.ProtocolLayer
 
         public int ID
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return id;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 id = value;
@@ -50,12 +46,10 @@ namespace TelleTo.ProtocolLayer
 
         public string CMD
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return cmd;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 cmd = value;
@@ -64,19 +58,16 @@ namespace TelleTo.ProtocolLayer
 
         public ImplementResult Result
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return result;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 result = value;
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string ConvertToJson()
         {
             try
@@ -90,7 +81,6 @@ namespace TelleTo.ProtocolLayer
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ConvertToCMD(string json)
         {
             DLSeverSendCMD dLSeverSendCMD = default(DLSeverSendCMD);

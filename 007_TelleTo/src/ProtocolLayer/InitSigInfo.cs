@@ -20,14 +20,12 @@ namespace TelleTo.ProtocolLayer
     {
         public PLCTestCMDType CMDType
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return PLCTestCMDType.InitSigInfo;
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string HandleCMD(string jsonStr, IPLCTestServer server)
         {
             try

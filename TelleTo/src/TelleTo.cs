@@ -60,7 +60,7 @@ namespace TelleTo
         private TelleTo()
         {
             this.syncRoot = new object();
-            this.pendingCommands = default(CommandEventArgs);
+            this.pendingCommands = null;
             try
             {
                 workerThread = new Thread(ProcessLoop);

@@ -25,7 +25,7 @@ namespace Protocol.Events
     /// <summary>
     /// Receiver of the verified commands of a socket client.
     /// </summary>
-    public delegate void DataReceivedEventArgs(CMDEvent e);
+    public delegate void DataReceivedHandler(CMDEvent e);
 }
 
 namespace App.Networking
@@ -52,7 +52,7 @@ namespace App.Networking
             _protocol.Close();
         }
 
-        public void AddReceiveHandler(Protocol.Events.DataReceivedEventArgs handler)
+        public void AddReceiveHandler(Protocol.Events.DataReceivedHandler handler)
         {
             CmdSignal.TransCMDHandle += e => handler(e);
         }

@@ -27,7 +27,7 @@ namespace ClientConnections
             socketClient.Close();
         }
 
-        private void RegisterReceiveHandler(DataReceivedEventArgs handler)
+        private void RegisterReceiveHandler(DataReceivedHandler handler)
         {
             socketClient.AddReceiveHandler(handler);
         }

@@ -81,25 +81,25 @@ namespace TelleTo.ProtocolLayer
 
         public void ConvertToCMD(string json)
         {
-            DLSeverReceiveCMD dLSeverReceiveCMD = default(DLSeverReceiveCMD);
+            DLSeverReceiveCMD parsed = null;
             try
             {
-                dLSeverReceiveCMD = JsonConvert.DeserializeObject<DLSeverReceiveCMD>(json);
+                parsed = JsonConvert.DeserializeObject<DLSeverReceiveCMD>(json);
             }
             catch (Exception)
             {
             }
             // Deserializing the text "null" also gives null, so both cases keep the earlier
             // values, for example RequestId stays 0 on a fresh object.
-            if (dLSeverReceiveCMD == null)
+            if (parsed == null)
             {
                 return;
             }
-            this.RequestId = dLSeverReceiveCMD.RequestId;
-            this.ID = dLSeverReceiveCMD.ID;
-            this.CMD = dLSeverReceiveCMD.CMD;
+            this.RequestId = parsed.RequestId;
+            this.ID = parsed.ID;
+            this.CMD = parsed.CMD;
             // Parameter is assigned from the parsed object, not copied.
-            this.Parameter = dLSeverReceiveCMD.Parameter;
+            this.Parameter = parsed.Parameter;
         }
     }
 }

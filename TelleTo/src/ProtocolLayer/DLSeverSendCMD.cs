@@ -83,22 +83,22 @@ namespace TelleTo.ProtocolLayer
 
         public void ConvertToCMD(string json)
         {
-            DLSeverSendCMD dLSeverSendCMD = default(DLSeverSendCMD);
+            DLSeverSendCMD parsed = null;
             try
             {
-                dLSeverSendCMD = JsonConvert.DeserializeObject<DLSeverSendCMD>(json);
+                parsed = JsonConvert.DeserializeObject<DLSeverSendCMD>(json);
             }
             catch (Exception)
             {
             }
-            if (dLSeverSendCMD == null)
+            if (parsed == null)
             {
                 return;
             }
-            this.RequestId = dLSeverSendCMD.RequestId;
-            this.ID = dLSeverSendCMD.ID;
-            this.CMD = dLSeverSendCMD.CMD;
-            this.Result = dLSeverSendCMD.Result;
+            this.RequestId = parsed.RequestId;
+            this.ID = parsed.ID;
+            this.CMD = parsed.CMD;
+            this.Result = parsed.Result;
         }
     }
 }

@@ -266,19 +266,19 @@ namespace AxisGroupConfig.Ctrl
 		public static void FixAxisVar(AxisGroupConfigInfo groupConfig)
 		{
 			List<string> VarNames;
-			int num;
+			int err;
 
 			//　指令位置補正データ取得
-			num = GetAxisGroupVarNames(groupConfig, out VarNames);
+			err = GetAxisGroupVarNames(groupConfig, out VarNames);
 			// Names are applied only on success; on failure the axis names are left unchanged.
-			if (num == 0)
+			if (err == 0)
 			{
 				FixAxisVar(VarNames, groupConfig);
 				return;
 			}
 			else
 			{
-				Trace.WriteLine(string.Format("変数取得失敗!!!　err = {0}", num));
+				Trace.WriteLine(string.Format("変数取得失敗!!!　err = {0}", err));
 				return;
 			}
 		}

@@ -133,9 +133,9 @@ namespace TelleTo
 
         private string GetToolPath(string fileName)
         {
-            string environmentVariable = Environment.GetEnvironmentVariable("PATH");
-            string text = environmentVariable.Split(';').ToList<string>().FirstOrDefault((string m) => m.Contains("XLight"));
-            return string.Format("{0}\\{1}", text, fileName);
+            string path = Environment.GetEnvironmentVariable("PATH");
+            string toolFolder = path.Split(';').ToList().FirstOrDefault(m => m.Contains("XLight"));
+            return string.Format("{0}\\{1}", toolFolder, fileName);
         }
     }
 }

@@ -19,11 +19,11 @@ namespace ValueParsing
 			// "#xFFFFFFFF" gives -1.
 			if (text.StartsWith("#x", StringComparison.OrdinalIgnoreCase) || text.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
 				return int.TryParse(text.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
-			bool flag;
+			bool boolValue;
 			// "true" and "false" (any case) map to 1 and 0.
-			if (bool.TryParse(text, out flag))
+			if (bool.TryParse(text, out boolValue))
 			{
-				value = flag ? 1 : 0;
+				value = boolValue ? 1 : 0;
 				return true;
 			}
 			return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);

@@ -76,24 +76,24 @@ namespace update.BLL
         private static bool CreateLocalVersion(LocalVersions versionInfos)
         {
             string path = GlobalVariable.appPath + "localVersion.xml";
-            bool flag;
+            bool saved;
             if (File.Exists(path))
             {
                 try
                 {
                     XmlHelper.SerializeXMLFile(versionInfos, path);
-                    flag = true;
+                    saved = true;
                 }
                 catch
                 {
-                    flag = false;
+                    saved = false;
                 }
             }
             else
             {
                 return false;
             }
-            return flag;
+            return saved;
         }
         /// <summary>
         /// 获取版本文件信息树

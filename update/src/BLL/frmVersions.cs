@@ -205,8 +205,8 @@ namespace update.BLL
         /// <returns></returns>
         public static bool checkVersionIsUpdate(Parametre parametre)
         {
-            var obj = GlobalVariable.sVersions?.Find(t => t.Name.Equals(parametre.sVersion));
-            if (obj == null)
+            var version = GlobalVariable.sVersions?.Find(t => t.Name.Equals(parametre.sVersion));
+            if (version == null)
                 return false;
             else
                 return true;

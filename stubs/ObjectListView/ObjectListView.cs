@@ -1,9 +1,5 @@
-// Stand-in for the ObjectListView list-control library (outside code): the namespaces that
-// EthercatSlave's DirectionComm.cs imports. Nothing from them is used.
-namespace ObjectListView
-{
-}
-
-namespace ObjectListView.Rendering
+// Stand-in for the ObjectListView list-control library (outside code): its namespace, which
+// EthercatSlave's DirectionComm.cs imports. Nothing from it is used.
+namespace BrightIdeasSoftware
 {
 }

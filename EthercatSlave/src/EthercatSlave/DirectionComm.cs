@@ -1,6 +1,5 @@
 using EthercatSlave;
-using ObjectListView;
-using ObjectListView.Rendering;
+using BrightIdeasSoftware;
 using System.Windows.Forms;
 using Support;
 namespace EthercatSlave
